@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Principal;
 
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	[SkipCodeCoverage]
 	public static class Changelog

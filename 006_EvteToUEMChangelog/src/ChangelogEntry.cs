@@ -1,6 +1,6 @@
 using System;
 
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	public class ChangelogEntry
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	/// <summary>
 	/// Thrown for malformed changelog data and for serializing an empty log.

@@ -4,7 +4,7 @@ using System.IO;
 using System.Security.Principal;
 using System.Text;
 
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	class ChangelogFile
 	{

@@ -1,4 +1,4 @@
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	/// <summary>
 	/// The instance and category IDs must match the message resource registered for the event

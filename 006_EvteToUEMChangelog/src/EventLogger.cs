@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Security.Principal;
 
-namespace EvteTo.UEM.Changelog
+namespace Renvivan.DEM.Changelog
 {
 	[SkipCodeCoverage]
 	internal static class EventLogger

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Runtime.Serialization.Json;
+using Renvivan.DEM.Changelog;
 
 namespace Renvivan.DEM.TemplateDownload
 {
