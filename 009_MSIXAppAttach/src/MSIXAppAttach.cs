@@ -151,9 +151,9 @@ namespace MSIXAppAttach
 
         static private int LogInitialize()
         {
-            var imagePath = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SYSTEM\\CurrentControlSet\\services\\svservice", "ImagePath", "");
-            // The missing-value default is "", not null, so this check fires only when the key
-            // itself is absent.
+            var imagePath = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SYSTEM\\CurrentControlSet\\services\\svservice", "ImagePath", null);
+            // The default is null (Mono's registry returns it for a missing key too), so this check
+            // fires when the key or its value is absent.
             if(imagePath == null)
             {
                 return ERROR_FILE_NOT_FOUND;
@@ -164,9 +164,9 @@ namespace MSIXAppAttach
             imagePath = imagePath.Trim(new Char[] { '\"', '\\' });
             // The log lives in a Logs folder beside the service executable; CreateDirectory does
             // nothing if it already exists.
-            var folder = Path.GetDirectoryName(imagePath) + "\\Logs";
+            var folder = Path.GetDirectoryName(imagePath) + "/Logs";
             Directory.CreateDirectory(folder);
-            var logPath = folder + "\\" + MSIXConstants.LogFile;
+            var logPath = folder + "/" + MSIXConstants.LogFile;
 
             try
             {
@@ -271,8 +271,8 @@ namespace MSIXAppAttach
     static class MSIXConstants
     {
         public const String LogFile = "MSIXAppAttach.log";
-        public const String AppxManiFest = "\\Appxmanifest.xml";
-        public const String WindowsAppsFolder = "\\WindowsApps\\";
+        public const String AppxManiFest = "/Appxmanifest.xml";
+        public const String WindowsAppsFolder = "/WindowsApps/";
         public const String opStage = "stage";
         public const String opRegister = "register";
         public const String opDeRegister = "deregister";

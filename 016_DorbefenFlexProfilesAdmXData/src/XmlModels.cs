@@ -465,9 +465,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Data
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Indent = true;
                 // The XmlWriterSettings built above are not passed here, so the output is not
-                // indented. XmlWriter.Create on a stream writes UTF-8 with a byte order mark by
-                // default, and Encoding.UTF8.GetString keeps that mark as a leading U+FEFF
-                // character in the returned string.
+                // indented. The byte order mark XmlWriter.Create writes is trimmed from the string.
                 using (XmlWriter writer = XmlWriter.Create(ms))
                 {
                     writer.WriteStartElement("userEnvironmentSettings");
@@ -495,7 +493,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Data
                     writer.WriteEndElement();
                     writer.WriteEndElement();
                 }
-                return Encoding.UTF8.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray()).TrimStart('\uFEFF');
             }
         }
 
