@@ -129,7 +129,7 @@ namespace DEMOneDriveLib
                 }
                 // graphClient is static, so each new instance replaces the client that every other
                 // instance uses.
-                graphClient = new GraphServiceClient("https://graph.microsoft.com/v1.0",
+                graphClient = new GraphServiceClient(OneDriveSettings.GraphBaseUrl,
                     new DelegateAuthenticationProvider(async (requestMessage) =>
                     {
                         // The token is fetched for every request, so a cached token avoids the

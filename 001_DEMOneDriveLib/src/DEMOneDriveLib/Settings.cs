@@ -29,6 +29,11 @@ namespace DEMOneDriveLib
         public string? DomainHint { get; private set; } = null;
 
         /// <summary>
+        /// Configurable parameter - Microsoft Graph base URL
+        /// </summary>
+        public string GraphBaseUrl { get; private set; } = "https://graph.microsoft.com/v1.0";
+
+        /// <summary>
         /// OneDrive log directory
         /// </summary> 
         public string? LogDirectory { get; set; } = null;
@@ -344,6 +349,13 @@ namespace DEMOneDriveLib
             if (sValue != null)
             {
                 DomainHint = sValue;
+            }
+
+            // Set Microsoft Graph base URL or use default value
+            sValue = key.GetValue("GraphBaseUrl") as string;
+            if (sValue != null)
+            {
+                GraphBaseUrl = sValue;
             }
 
             // Set local profile archive path

@@ -435,6 +435,7 @@ namespace OneDriveSync
         private void CreateFlagFile(DownloadInformation archiveFileInfo)
         {
             string archiveFullFileName = GetFlagFileName(archiveFileInfo);
+            Directory.CreateDirectory(Path.GetDirectoryName(archiveFullFileName));
             if (!File.Exists(archiveFullFileName))
                 File.WriteAllText(archiveFullFileName, "# This file is used by EvteTo DEM - DO NOT REMOVE\n");
         }

@@ -61,7 +61,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Templates
             // separator are handled. For example, base "C:\T" and path "C:\T\a.admx" give
             // "a.admx".
             _relativePath = fullPath.Substring(baseFolder.Length);
-            if (_relativePath.StartsWith("\\")) { _relativePath = _relativePath.Substring(1); }
+            if (_relativePath.StartsWith(Path.DirectorySeparatorChar.ToString())) { _relativePath = _relativePath.Substring(1); }
         }
         public XmlDocument Document { get { return _document; } }
         public string FullPath { get { return _fullPath; } }
