@@ -62,7 +62,7 @@ namespace Dorbefen.FlexProfiles.SelfSupport.Controls
         {
             this.items.Clear();
             this.textSearch.Text = string.Empty;
-            this.list.Items.Clear();
+            if (!this.list.VirtualMode) this.list.Items.Clear();
             this.labelNoItemsFound.Visible = false;
 
             if (!this.isCheckBoxesList)
@@ -83,7 +83,7 @@ namespace Dorbefen.FlexProfiles.SelfSupport.Controls
 
         void SetColumnWidth()
         {
-            this.list.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+            if (this.filteredItems.Count > 0) this.list.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
         }
 
         public void FocusSearchBox()

@@ -172,7 +172,7 @@ namespace Dorbefen.FlexProfiles.SelfSupport.Model
             try
             {
                 // Look to all files in this folder that have an INI extension
-                foreach (FileInfo fileInfo in directoryInfo.GetFiles("*.INI"))
+                foreach (FileInfo fileInfo in directoryInfo.GetFiles("*.ini"))
                 {
                     AddApplication(fileInfo, subFolder, fromSilo);
                 }
