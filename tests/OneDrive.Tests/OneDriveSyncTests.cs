@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using Dorbefen.FlexProfiles.SelfSupport;
+using Dorbefen.FlexProfiles.SelfSupport.Configuration;
 using GraphServer;
 using Microsoft.Win32;
 using OneDriveSync;
@@ -154,6 +157,46 @@ namespace OneDrive.Tests
             Assert.Equal(100, Run("-UploadLogFile", log));
 
             Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Remote("Logs/Agent.log")));
+        }
+
+        [Fact]
+        public void SelfSupportListsVersionsResetsAndRestoresAVersionWithDownloadFile()
+        {
+            Write(Path.Combine(root, "config", "Notepad.ini"), System.Text.Encoding.ASCII.GetBytes("[Information]\nTitle=Notepad++\n"));
+            Write(Path.Combine(root, "config", "Word.ini"), new byte[0]);
+            WriteRemoteArchive("Word.zip", new byte[] { 7 });
+            string archive = Path.Combine(Store, "Notepad.zip");
+            Write(archive, new byte[] { 1 });
+            Assert.Equal(100, Run("-UploadArchiveFile", archive));
+            Write(archive, new byte[] { 2, 2 });
+            Assert.Equal(100, Run("-UploadArchiveFile", archive));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+            {
+                key.SetValue("FlexConfigurationPath", Path.Combine(root, "config"));
+                key.SetValue("OneDriveEnabled", 1, RegistryValueKind.DWord);
+            }
+
+            using (var form = new MainForm(new RegistryConfiguration(RegistryConfiguration.PolicyKey)))
+            {
+                var list = (ListView)form.Controls.Find("list", true).Single();
+                Func<string[]> items = () => Enumerable.Range(0, list.VirtualListSize).Select(i => list.Items[i].Text).ToArray();
+                form.Show();
+                for (var until = DateTime.Now.AddSeconds(30); form.Controls.Find("header", true).Single().Text.Length == 0 && DateTime.Now < until;)
+                    Application.DoEvents();
+                // Word is listed by its OneDrive version alone; Notepad++ has two versions.
+                Assert.Equal(new[] { "Notepad++", "Word" }, items());
+
+                list.SelectedIndices.Add(1);
+                ((Button)form.Controls.Find("buttonReset", true).Single()).PerformClick();
+                Assert.False(File.Exists(Remote("Archives/Word.zip")));
+                Assert.Equal(new[] { "Notepad++" }, items());
+
+                list.SelectedIndices.Add(0);
+                var backups = form.Controls.Find("buttonRestore", true).Single().ContextMenuStrip.Items;
+                Assert.Equal(2, backups.Count);
+                backups[1].PerformClick();
+                Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(archive));
+            }
         }
 
         [Fact]
