@@ -2,15 +2,14 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 
 namespace ComponentFactory.Krypton.Navigator
 {
-    public enum ButtonDisplayLogic { None, Context, NextPrevious, ContextNextPrevious }
-    public enum CloseButtonAction { None, RemovePage, RemovePageAndDispose, HidePage }
-    public enum ButtonDisplay { Hide, ShowDisabled, ShowEnabled, Logic }
+    public enum ButtonDisplayLogic { None }
+    public enum CloseButtonAction { None }
+    public enum ButtonDisplay { Hide }
 
     /// <summary>The navigator's own buttons (close, context, next, previous): settings kept, no buttons drawn.</summary>
     public class NavigatorButtonValues
@@ -37,9 +36,8 @@ namespace ComponentFactory.Krypton.Navigator
 
     public class KryptonPageEventArgs : EventArgs
     {
-        public KryptonPageEventArgs(KryptonPage page, int index) { Item = page; Index = index; }
+        public KryptonPageEventArgs(KryptonPage page, int index) { Item = page; }
         public KryptonPage Item { get; private set; }
-        public int Index { get; private set; }
     }
 
     /// <summary>A tab page; while not Visible its tab is left out of the navigator.</summary>
@@ -54,13 +52,8 @@ namespace ComponentFactory.Krypton.Navigator
             set { visible = value; if (Navigator != null) Navigator.SyncTabs(); }
         }
 
-        public string TextTitle { get; set; }
-        public string TextDescription { get; set; }
         public string UniqueName { get; set; }
         public string ToolTipTitle { get; set; }
-        public Image ImageSmall { get; set; }
-        public Image ImageMedium { get; set; }
-        public Image ImageLarge { get; set; }
         public bool LastVisibleSet { get; set; }
         public PaletteValues StateCommon { get; } = new PaletteValues();
         public void BeginInit() { }
@@ -85,7 +78,6 @@ namespace ComponentFactory.Krypton.Navigator
     public class KryptonNavigator : TabControl, ISupportInitialize
     {
         public new event EventHandler<KryptonPageEventArgs> Selected;
-        public event EventHandler SelectedPageChanged;
 
         public KryptonNavigator() { Pages = new KryptonPageCollection(this); }
 
@@ -134,7 +126,6 @@ namespace ComponentFactory.Krypton.Navigator
             var page = e.TabPage as KryptonPage;
             if (page == null) return;
             Selected?.Invoke(this, new KryptonPageEventArgs(page, Pages.IndexOf(page)));
-            SelectedPageChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

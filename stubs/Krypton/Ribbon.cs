@@ -1,5 +1,6 @@
 // Stand-in for the Krypton ribbon, written from its callers in this project: tabs of groups of plain buttons, an application menu and quick-access buttons.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -8,10 +9,10 @@ using ComponentFactory.Krypton.Toolkit;
 
 namespace ComponentFactory.Krypton.Ribbon
 {
-    public enum GroupButtonType { Push, Check, DropDown, Split }
-    public enum GroupItemSize { Small, Medium, Large }
-    public enum QATLocation { Above, Below, Hidden }
-    public enum RibbonItemAlignment { Near, Center, Far }
+    public enum GroupButtonType { Push, Check, DropDown }
+    public enum GroupItemSize { Small, Large }
+    public enum QATLocation { Above, Hidden }
+    public enum RibbonItemAlignment { Center }
 
     /// <summary>A list that tells its owner when an entry comes or goes.</summary>
     public class RibbonCollection<T> : Collection<T>
@@ -90,7 +91,6 @@ namespace ComponentFactory.Krypton.Ribbon
         public RibbonAppButtonValues RibbonAppButton { get; private set; }
         public RibbonStringValues RibbonStrings { get; private set; }
         public PaletteMode PaletteMode { get; set; }
-        public bool AllowFormIntegrate { get; set; }
 
         public QATLocation QATLocation
         {
@@ -149,7 +149,7 @@ namespace ComponentFactory.Krypton.Ribbon
             if (args.Cancel) return;
             appMenu.Items.Clear();
             RibbonAppButton.AppButtonMenuItems.AddTo(appMenu.Items);
-            if (RibbonAppButton.AppButtonShowRecentDocs && RibbonAppButton.AppButtonRecentDocs.Count > 0)
+            if (RibbonAppButton.AppButtonRecentDocs.Count > 0)
             {
                 appMenu.Items.Add(new ToolStripSeparator());
                 var heading = new ToolStripLabel(RibbonStrings.RecentDocuments);
@@ -158,16 +158,16 @@ namespace ComponentFactory.Krypton.Ribbon
                 foreach (var doc in RibbonAppButton.AppButtonRecentDocs)
                 {
                     KryptonRibbonRecentDoc recent = doc;
-                    appMenu.Items.Add(new ToolStripMenuItem(recent.Text, recent.Image, (s, e) => recent.PerformClick()) { Tag = recent });
+                    appMenu.Items.Add(new ToolStripMenuItem(recent.Text, null, (s, e) => recent.PerformClick()) { Tag = recent });
                 }
             }
             if (appMenu.Items.Count > 0) appMenu.Show(appButton, new Point(0, appButton.Height));
         }
 
         /// <summary>Shortcut keys of the ribbon's buttons work anywhere in its form.</summary>
-        protected override void OnParentChanged(EventArgs e)
+        protected override void OnHandleCreated(EventArgs e)
         {
-            base.OnParentChanged(e);
+            base.OnHandleCreated(e);
             if (keyForm != null) keyForm.KeyDown -= FormKeyDown;
             keyForm = FindForm();
             if (keyForm == null) return;
@@ -201,14 +201,11 @@ namespace ComponentFactory.Krypton.Ribbon
             this.button = button;
             AppButtonMenuItems = new KryptonContextMenuItemCollection();
             AppButtonRecentDocs = new RibbonCollection<KryptonRibbonRecentDoc>((i, d) => { }, d => { });
-            AppButtonShowRecentDocs = true;
         }
 
         public KryptonContextMenuItemCollection AppButtonMenuItems { get; private set; }
         public RibbonCollection<KryptonRibbonRecentDoc> AppButtonRecentDocs { get; private set; }
-        public bool AppButtonShowRecentDocs { get; set; }
         public Size AppButtonMinRecentSize { get; set; }
-        public string AppButtonText { get { return button.Text; } set { button.Text = value; } }
 
         public Image AppButtonImage
         {
@@ -239,7 +236,6 @@ namespace ComponentFactory.Krypton.Ribbon
         public RibbonCollection<KryptonRibbonGroup> Groups { get; private set; }
         public string Text { get { return Page.Text; } set { Page.Text = value; } }
         public string KeyTip { get; set; }
-        public string ContextName { get; set; }
         public object Tag { get; set; }
 
         public bool Visible
@@ -257,7 +253,7 @@ namespace ComponentFactory.Krypton.Ribbon
     {
         readonly FlowLayoutPanel items = RibbonLayout.Flow(FlowDirection.LeftToRight);
         readonly Label caption = new Label { AutoSize = true, Anchor = AnchorStyles.None, ForeColor = SystemColors.GrayText };
-        string line1 = "", line2 = "";
+        bool visible = true;
         internal readonly FlowLayoutPanel Box = RibbonLayout.Flow(FlowDirection.TopDown);
 
         public KryptonRibbonGroup()
@@ -270,29 +266,28 @@ namespace ComponentFactory.Krypton.Ribbon
         }
 
         public RibbonCollection<KryptonRibbonGroupContainer> Items { get; private set; }
-        public string TextLine1 { get { return line1; } set { line1 = value ?? ""; caption.Text = RibbonLayout.Lines(line1, line2); } }
-        public string TextLine2 { get { return line2; } set { line2 = value ?? ""; caption.Text = RibbonLayout.Lines(line1, line2); } }
+        public string TextLine1 { get { return caption.Text; } set { caption.Text = value; } }
         public Image Image { get; set; }
-        public bool Visible { get { return Box.Visible; } set { Box.Visible = value; } }
+        public bool Visible { get { return visible; } set { visible = value; Box.Visible = value; } }
         public bool AllowCollapsed { get; set; }
         public bool DialogBoxLauncher { get; set; }
         public string KeyTipGroup { get; set; }
         public string KeyTipDialogLauncher { get; set; }
         public int MinimumWidth { get; set; }
-        public int MaximumWidth { get; set; }
         public object Tag { get; set; }
     }
 
     /// <summary>Anything placed in a ribbon group; Control is what shows it.</summary>
     public abstract class KryptonRibbonGroupItem : Component
     {
+        bool visible = true;
         internal abstract Control Control { get; }
         public object Tag { get; set; }
-        public bool Visible { get { return Control.Visible; } set { Control.Visible = value; } }
+        public bool Visible { get { return visible; } set { visible = value; Control.Visible = value; } }
         public void Show() { Visible = true; }
         public void Hide() { Visible = false; }
         internal virtual void SetLarge(bool large) { }
-        internal virtual System.Collections.Generic.IEnumerable<KryptonRibbonGroupButton> Buttons() { yield break; }
+        internal virtual IEnumerable<KryptonRibbonGroupButton> Buttons() { yield break; }
     }
 
     /// <summary>A holder of items inside a group.</summary>
@@ -300,52 +295,34 @@ namespace ComponentFactory.Krypton.Ribbon
     {
         readonly FlowLayoutPanel flow;
 
-        protected KryptonRibbonGroupContainer(FlowDirection direction)
+        internal KryptonRibbonGroupContainer(FlowDirection direction, bool large)
         {
             flow = RibbonLayout.Flow(direction);
-            Items = new RibbonCollection<KryptonRibbonGroupItem>((i, item) => { item.SetLarge(Large); RibbonLayout.Place(flow.Controls, i, item.Control); }, item => flow.Controls.Remove(item.Control));
+            Items = new RibbonCollection<KryptonRibbonGroupItem>((i, item) => { item.SetLarge(large); RibbonLayout.Place(flow.Controls, i, item.Control); }, item => flow.Controls.Remove(item.Control));
         }
 
         internal override Control Control { get { return flow; } }
-        internal abstract bool Large { get; }
         public RibbonCollection<KryptonRibbonGroupItem> Items { get; private set; }
 
-        internal override System.Collections.Generic.IEnumerable<KryptonRibbonGroupButton> Buttons()
+        internal override IEnumerable<KryptonRibbonGroupButton> Buttons()
         {
             foreach (var item in Items)
                 foreach (var button in item.Buttons()) yield return button;
         }
     }
 
-    /// <summary>Up to three items; at Large size they stand side by side with large images, else one under another.</summary>
+    /// <summary>Up to three items side by side, with large images.</summary>
     public class KryptonRibbonGroupTriple : KryptonRibbonGroupContainer
     {
-        GroupItemSize maximumSize = GroupItemSize.Large;
-
-        public KryptonRibbonGroupTriple() : base(FlowDirection.LeftToRight) { }
-
-        internal override bool Large { get { return maximumSize == GroupItemSize.Large; } }
+        public KryptonRibbonGroupTriple() : base(FlowDirection.LeftToRight, true) { }
         public GroupItemSize MinimumSize { get; set; }
         public RibbonItemAlignment ItemAlignment { get; set; }
-
-        public GroupItemSize MaximumSize
-        {
-            get { return maximumSize; }
-            set
-            {
-                maximumSize = value;
-                ((FlowLayoutPanel)Control).FlowDirection = Large ? FlowDirection.LeftToRight : FlowDirection.TopDown;
-                foreach (var item in Items) item.SetLarge(Large);
-            }
-        }
     }
 
     /// <summary>Items in lines, one under another, with small images.</summary>
     public class KryptonRibbonGroupLines : KryptonRibbonGroupContainer
     {
-        public KryptonRibbonGroupLines() : base(FlowDirection.TopDown) { }
-        internal override bool Large { get { return false; } }
-        public GroupItemSize MinimumSize { get; set; }
+        public KryptonRibbonGroupLines() : base(FlowDirection.TopDown, false) { }
         public GroupItemSize MaximumSize { get; set; }
     }
 
@@ -371,7 +348,7 @@ namespace ComponentFactory.Krypton.Ribbon
 
         internal override Control Control { get { return button; } }
         internal override void SetLarge(bool large) { big = large; Update(); }
-        internal override System.Collections.Generic.IEnumerable<KryptonRibbonGroupButton> Buttons() { yield return this; }
+        internal override IEnumerable<KryptonRibbonGroupButton> Buttons() { yield return this; }
 
         public string TextLine1 { get { return line1; } set { line1 = value ?? ""; Update(); } }
         public string TextLine2 { get { return line2; } set { line2 = value ?? ""; Update(); } }
@@ -384,14 +361,17 @@ namespace ComponentFactory.Krypton.Ribbon
         public KryptonCommand KryptonCommand { get { return link.Command; } set { link.Command = value; } }
         public string ToolTipTitle { get { return tipTitle; } set { tipTitle = value; RibbonLayout.Tip(button, tipTitle, tipBody); } }
         public string ToolTipBody { get { return tipBody; } set { tipBody = value; RibbonLayout.Tip(button, tipTitle, tipBody); } }
-        public Image ToolTipImage { get; set; }
         public string KeyTip { get; set; }
         public Keys ShortcutKeys { get; set; }
 
         public void PerformClick()
         {
             if (!button.Enabled) return;
-            if (type == GroupButtonType.Check) Checked = !Checked;
+            if (type == GroupButtonType.Check)
+            {
+                if (link.Command != null) link.Command.Checked = !link.Command.Checked;
+                else Checked = !Checked;
+            }
             if (type == GroupButtonType.DropDown && KryptonContextMenu != null)
             {
                 KryptonContextMenu.Show(this, button.PointToScreen(new Point(0, button.Height)));
@@ -411,9 +391,9 @@ namespace ComponentFactory.Krypton.Ribbon
             button.Image = image;
             button.TextImageRelation = big ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText;
             button.Enabled = command != null ? command.Enabled : enabled;
-            bool pressed = command != null ? command.Checked : isChecked;
-            button.FlatAppearance.BorderSize = pressed && type == GroupButtonType.Check ? 1 : 0;
-            button.BackColor = pressed && type == GroupButtonType.Check ? SystemColors.ControlLight : SystemColors.Control;
+            bool pressed = type == GroupButtonType.Check && (command != null ? command.Checked : isChecked);
+            button.FlatAppearance.BorderSize = pressed ? 1 : 0;
+            button.BackColor = pressed ? SystemColors.ControlLight : SystemColors.Control;
         }
     }
 
@@ -421,7 +401,7 @@ namespace ComponentFactory.Krypton.Ribbon
     public class KryptonRibbonGroupCheckBox : KryptonRibbonGroupItem
     {
         readonly CheckBox box = new CheckBox { AutoSize = true, Margin = new Padding(2) };
-        string line1 = "", line2 = "", tipTitle, tipBody;
+        string tipTitle, tipBody;
 
         public event EventHandler Click;
         public event EventHandler CheckedChanged;
@@ -433,11 +413,8 @@ namespace ComponentFactory.Krypton.Ribbon
         }
 
         internal override Control Control { get { return box; } }
-        public string TextLine1 { get { return line1; } set { line1 = value ?? ""; box.Text = RibbonLayout.Lines(line1, line2); } }
-        public string TextLine2 { get { return line2; } set { line2 = value ?? ""; box.Text = RibbonLayout.Lines(line1, line2); } }
+        public string TextLine1 { get { return box.Text; } set { box.Text = value; } }
         public bool Checked { get { return box.Checked; } set { box.Checked = value; } }
-        public CheckState CheckState { get { return box.CheckState; } set { box.CheckState = value; } }
-        public bool Enabled { get { return box.Enabled; } set { box.Enabled = value; } }
         public string ToolTipTitle { get { return tipTitle; } set { tipTitle = value; RibbonLayout.Tip(box, tipTitle, tipBody); } }
         public string ToolTipBody { get { return tipBody; } set { tipBody = value; RibbonLayout.Tip(box, tipTitle, tipBody); } }
         public string KeyTip { get; set; }
@@ -448,7 +425,6 @@ namespace ComponentFactory.Krypton.Ribbon
     public class KryptonRibbonGroupNumericUpDown : KryptonRibbonGroupItem
     {
         readonly NumericUpDown box = new NumericUpDown { Width = 60, Margin = new Padding(2) };
-        string tipTitle, tipBody;
 
         public event EventHandler ValueChanged;
 
@@ -458,12 +434,9 @@ namespace ComponentFactory.Krypton.Ribbon
         public decimal Minimum { get { return box.Minimum; } set { box.Minimum = value; } }
         public decimal Maximum { get { return box.Maximum; } set { box.Maximum = value; } }
         public decimal Value { get { return box.Value; } set { box.Value = value; } }
-        public decimal Increment { get { return box.Increment; } set { box.Increment = value; } }
         public bool Enabled { get { return box.Enabled; } set { box.Enabled = value; } }
         public Size MinimumSize { get { return box.MinimumSize; } set { box.MinimumSize = value; if (value.Width > 0) box.Width = value.Width; } }
         public Size MaximumSize { get { return box.MaximumSize; } set { box.MaximumSize = value; } }
-        public string ToolTipTitle { get { return tipTitle; } set { tipTitle = value; RibbonLayout.Tip(box, tipTitle, tipBody); } }
-        public string ToolTipBody { get { return tipBody; } set { tipBody = value; RibbonLayout.Tip(box, tipTitle, tipBody); } }
         public string KeyTip { get; set; }
         public Keys ShortcutKeys { get; set; }
     }
@@ -471,20 +444,8 @@ namespace ComponentFactory.Krypton.Ribbon
     /// <summary>A ribbon label: a plain Label.</summary>
     public class KryptonRibbonGroupLabel : KryptonRibbonGroupItem
     {
-        readonly Label label = new Label { AutoSize = true, Margin = new Padding(2), ImageAlign = ContentAlignment.MiddleLeft, TextAlign = ContentAlignment.MiddleLeft };
-        string line1 = "", line2 = "";
-        Image small, large;
-        bool big;
-
+        readonly Label label = new Label { AutoSize = true, Margin = new Padding(2) };
         internal override Control Control { get { return label; } }
-        internal override void SetLarge(bool isLarge) { big = isLarge; label.Image = big && large != null ? large : small; }
-        public string TextLine1 { get { return line1; } set { line1 = value ?? ""; label.Text = RibbonLayout.Lines(line1, line2); } }
-        public string TextLine2 { get { return line2; } set { line2 = value ?? ""; label.Text = RibbonLayout.Lines(line1, line2); } }
-        public Image ImageSmall { get { return small; } set { small = value; SetLarge(big); } }
-        public Image ImageLarge { get { return large; } set { large = value; SetLarge(big); } }
-        public bool Enabled { get { return label.Enabled; } set { label.Enabled = value; } }
-        public string ToolTipTitle { get; set; }
-        public string ToolTipBody { get; set; }
     }
 
     /// <summary>An entry in the application menu's recent list; clicking it raises Click.</summary>
@@ -493,7 +454,6 @@ namespace ComponentFactory.Krypton.Ribbon
         public event EventHandler Click;
         public string Text { get; set; } = "";
         public string ExtraText { get; set; }
-        public Image Image { get; set; }
         public object Tag { get; set; }
         public void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
     }
@@ -504,7 +464,7 @@ namespace ComponentFactory.Krypton.Ribbon
         readonly CommandLink link;
         Image image;
         string text = "";
-        bool enabled = true, visible = true;
+        bool visible = true;
         internal readonly Button Button = new Button { Size = new Size(24, 24), Margin = new Padding(1), FlatStyle = FlatStyle.Flat };
         internal KryptonRibbon Ribbon;
 
@@ -514,26 +474,15 @@ namespace ComponentFactory.Krypton.Ribbon
         {
             link = new CommandLink(c => Update());
             Button.FlatAppearance.BorderSize = 0;
-            Button.Click += (s, e) => PerformClick();
+            Button.Click += (s, e) => { if (!Button.Enabled) return; Click?.Invoke(this, EventArgs.Empty); link.Execute(); };
         }
 
         public Image Image { get { return image; } set { image = value; Update(); } }
         public string Text { get { return text; } set { text = value ?? ""; Update(); } }
-        public bool Enabled { get { return enabled; } set { enabled = value; Update(); } }
         public bool Visible { get { return visible; } set { visible = value; Button.Visible = value && (Ribbon == null || Ribbon.QATLocation != QATLocation.Hidden); } }
-        public bool Checked { get; set; }
-        public string ToolTipTitle { get; set; }
-        public string ToolTipBody { get; set; }
         public Keys ShortcutKeys { get; set; }
         public object Tag { get; set; }
         public KryptonCommand KryptonCommand { get { return link.Command; } set { link.Command = value; } }
-
-        public void PerformClick()
-        {
-            if (!Button.Enabled) return;
-            Click?.Invoke(this, EventArgs.Empty);
-            link.Execute();
-        }
 
         void Update()
         {
@@ -542,8 +491,8 @@ namespace ComponentFactory.Krypton.Ribbon
             Button.Image = shown;
             Button.Text = shown == null ? (command != null ? command.Text : text) : "";
             if (shown == null) Button.Width = Math.Max(24, TextRenderer.MeasureText(Button.Text, Button.Font).Width + 10);
-            Button.Enabled = command != null ? command.Enabled : enabled;
-            RibbonLayout.Tip(Button, ToolTipTitle ?? text, ToolTipBody);
+            Button.Enabled = command == null || command.Enabled;
+            RibbonLayout.Tip(Button, text, null);
         }
     }
 }

@@ -7,9 +7,9 @@ using System.Windows.Forms;
 
 namespace ComponentFactory.Krypton.Toolkit
 {
-    public enum PaletteButtonSpecStyle { Generic, Close, Context, Next, Previous, ArrowUp, ArrowDown }
+    public enum PaletteButtonSpecStyle { Context, Close, Next, Previous, ArrowUp, ArrowDown }
     public enum ButtonCheckState { NotCheckButton, Unchecked, Checked }
-    public enum ButtonEnabled { Container, True, False }
+    public enum ButtonEnabled { True, False }
 
     /// <summary>An action shared by buttons and menu items: each one bound to it shows its Text/Enabled/Checked and runs Execute.</summary>
     public class KryptonCommand : Component
@@ -19,10 +19,7 @@ namespace ComponentFactory.Krypton.Toolkit
         Image imageSmall, imageLarge;
 
         public event EventHandler Execute;
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public KryptonCommand() { }
-        public KryptonCommand(IContainer container) { container.Add(this); }
+        internal event PropertyChangedEventHandler PropertyChanged;
 
         public string Text { get { return text; } set { Set(ref text, value, "Text"); } }
         public string ExtraText { get { return extraText; } set { Set(ref extraText, value, "ExtraText"); } }
@@ -32,7 +29,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public bool Checked { get { return isChecked; } set { Set(ref isChecked, value, "Checked"); } }
         public Image ImageSmall { get { return imageSmall; } set { Set(ref imageSmall, value, "ImageSmall"); } }
         public Image ImageLarge { get { return imageLarge; } set { Set(ref imageLarge, value, "ImageLarge"); } }
-        public Color ImageTransparentColor { get; set; }
         public object Tag { get; set; }
 
         public void PerformExecute()
@@ -75,10 +71,6 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class ImageStates
     {
-        public Image ImageNormal { get; set; }
-        public Image ImageDisabled { get; set; }
-        public Image ImagePressed { get; set; }
-        public Image ImageTracking { get; set; }
         public Image ImageCheckedNormal { get; set; }
         public Image ImageCheckedPressed { get; set; }
         public Image ImageCheckedTracking { get; set; }
@@ -115,22 +107,21 @@ namespace ComponentFactory.Krypton.Toolkit
         public string Description { get; set; }
         public Image Image { get { return image; } set { image = value; setImage?.Invoke(value); } }
         public ImageStates ImageStates { get; private set; }
-        public Color ImageTransparentColor { get; set; }
     }
 
-    /// <summary>A small button a control shows at its edge; it raises Click, runs its command and opens its menu.</summary>
+    /// <summary>A small button a control shows at its edge (a clickable label: Mono draws no text on buttons under 22 pixels high); it raises Click, runs its command and opens its menu.</summary>
     public abstract class ButtonSpec : Component
     {
         static readonly ToolTip tips = new ToolTip();
         readonly CommandLink link;
-        string text = "", toolTipTitle, toolTipBody;
+        string text = "", toolTipBody;
         bool visible = true;
-        ButtonEnabled enabled = ButtonEnabled.Container;
+        ButtonEnabled enabled = ButtonEnabled.True;
         ButtonCheckState isChecked = ButtonCheckState.NotCheckButton;
         PaletteButtonSpecStyle type;
         Image image;
         bool savedEnabled = true;
-        internal readonly Button Button = new Button { Dock = DockStyle.Right, Width = 24, FlatStyle = FlatStyle.Flat, TabStop = false, Cursor = Cursors.Default };
+        internal readonly Label View = new Label { Dock = DockStyle.Right, Width = 24, TextAlign = ContentAlignment.MiddleCenter, BackColor = SystemColors.Control, Cursor = Cursors.Hand };
         internal Action<ButtonSpec> Clicked;
 
         public event EventHandler Click;
@@ -139,15 +130,13 @@ namespace ComponentFactory.Krypton.Toolkit
         protected ButtonSpec()
         {
             link = new CommandLink(Apply);
-            Button.FlatAppearance.BorderSize = 0;
-            Button.Click += (s, e) => PerformClick();
+            View.Click += (s, e) => PerformClick();
             Update();
         }
 
         public string Text { get { return text; } set { text = value ?? ""; Changed("Text"); } }
         public string ExtraText { get; set; }
         public string UniqueName { get; set; }
-        public string ToolTipTitle { get { return toolTipTitle; } set { toolTipTitle = value; Changed("ToolTipTitle"); } }
         public string ToolTipBody { get { return toolTipBody; } set { toolTipBody = value; Changed("ToolTipBody"); } }
         public object Tag { get; set; }
         public Image Image { get { return image; } set { image = value; Changed("Image"); } }
@@ -165,20 +154,20 @@ namespace ComponentFactory.Krypton.Toolkit
 
         public KryptonCommand KryptonCommand { get { return link.Command; } set { if (link.Command == null) savedEnabled = enabled != ButtonEnabled.False; link.Command = value; } }
 
-        public void PerformClick()
+        internal void PerformClick()
         {
-            if (!Button.Enabled) return;
+            if (!View.Enabled) return;
             if (isChecked != ButtonCheckState.NotCheckButton)
                 Checked = isChecked == ButtonCheckState.Checked ? ButtonCheckState.Unchecked : ButtonCheckState.Checked;
             Click?.Invoke(this, EventArgs.Empty);
             link.Execute();
             Clicked?.Invoke(this);
-            if (KryptonContextMenu != null) KryptonContextMenu.Show(this, Button.PointToScreen(new Point(0, Button.Height)));
+            if (KryptonContextMenu != null) KryptonContextMenu.Show(this, View.PointToScreen(new Point(0, View.Height)));
         }
 
         void Apply(KryptonCommand command)
         {
-            if (command == null) enabled = savedEnabled ? ButtonEnabled.Container : ButtonEnabled.False;
+            if (command == null) enabled = savedEnabled ? ButtonEnabled.True : ButtonEnabled.False;
             Update();
         }
 
@@ -193,14 +182,15 @@ namespace ComponentFactory.Krypton.Toolkit
             KryptonCommand command = link == null ? null : link.Command;
             string shown = command != null ? command.Text : text;
             if (string.IsNullOrEmpty(shown) && image == null) shown = Glyph(type);
-            Button.Text = shown;
-            Button.Image = image;
-            Button.Width = Math.Max(22, TextRenderer.MeasureText(shown ?? "", Button.Font).Width + (image != null ? image.Width : 0) + 10);
-            Button.Enabled = command != null ? command.Enabled : enabled != ButtonEnabled.False;
-            Button.Visible = visible;
-            Button.FlatAppearance.BorderSize = isChecked == ButtonCheckState.Checked ? 1 : 0;
-            string tip = string.IsNullOrEmpty(toolTipTitle) ? toolTipBody : string.IsNullOrEmpty(toolTipBody) ? toolTipTitle : toolTipTitle + "\n" + toolTipBody;
-            tips.SetToolTip(Button, tip ?? "");
+            View.Text = shown;
+            View.Image = image;
+            View.ImageAlign = ContentAlignment.MiddleLeft;
+            View.TextAlign = image != null ? ContentAlignment.MiddleRight : ContentAlignment.MiddleCenter;
+            View.Width = Math.Max(22, TextRenderer.MeasureText(shown ?? "", View.Font).Width + (image != null ? image.Width : 0) + 10);
+            View.Enabled = command != null ? command.Enabled : enabled != ButtonEnabled.False;
+            View.Visible = visible;
+            View.BorderStyle = isChecked == ButtonCheckState.Checked ? BorderStyle.FixedSingle : BorderStyle.None;
+            tips.SetToolTip(View, toolTipBody ?? "");
         }
 
         static string Glyph(PaletteButtonSpecStyle type)
@@ -208,12 +198,10 @@ namespace ComponentFactory.Krypton.Toolkit
             switch (type)
             {
                 case PaletteButtonSpecStyle.Close: return "x";
-                case PaletteButtonSpecStyle.Context: return "v";
                 case PaletteButtonSpecStyle.Next: return ">";
                 case PaletteButtonSpecStyle.Previous: return "<";
                 case PaletteButtonSpecStyle.ArrowUp: return "^";
-                case PaletteButtonSpecStyle.ArrowDown: return "v";
-                default: return "";
+                default: return "v";
             }
         }
     }
@@ -242,9 +230,9 @@ namespace ComponentFactory.Krypton.Toolkit
 
         public void AddRange(T[] specs) { foreach (T spec in specs) Add(spec); }
 
-        protected override void InsertItem(int index, T item) { base.InsertItem(index, item); item.Clicked = clicked; host.Controls.Add(item.Button); }
-        protected override void SetItem(int index, T item) { host.Controls.Remove(this[index].Button); base.SetItem(index, item); item.Clicked = clicked; host.Controls.Add(item.Button); }
-        protected override void RemoveItem(int index) { host.Controls.Remove(this[index].Button); base.RemoveItem(index); }
-        protected override void ClearItems() { foreach (T spec in this) host.Controls.Remove(spec.Button); base.ClearItems(); }
+        protected override void InsertItem(int index, T item) { base.InsertItem(index, item); item.Clicked = clicked; host.Controls.Add(item.View); }
+        protected override void SetItem(int index, T item) { host.Controls.Remove(this[index].View); base.SetItem(index, item); item.Clicked = clicked; host.Controls.Add(item.View); }
+        protected override void RemoveItem(int index) { host.Controls.Remove(this[index].View); base.RemoveItem(index); }
+        protected override void ClearItems() { foreach (T spec in this) host.Controls.Remove(spec.View); base.ClearItems(); }
     }
 }

@@ -30,101 +30,60 @@ namespace ComponentFactory.Krypton.Toolkit
     /// <summary>A menu; its items are laid into a ContextMenuStrip each time it opens.</summary>
     public class KryptonContextMenu : Component
     {
-        internal readonly ContextMenuStrip Strip = new ContextMenuStrip();
+        readonly ContextMenuStrip strip = new ContextMenuStrip();
 
         public event CancelEventHandler Opening;
-        public event EventHandler Closed;
 
         public KryptonContextMenu()
         {
             Items = new KryptonContextMenuCollection();
-            Strip.Opening += (s, e) =>
+            strip.Opening += (s, e) =>
             {
                 var args = new CancelEventArgs();
                 Opening?.Invoke(this, args);
-                Strip.Items.Clear();
-                if (!args.Cancel) Items.AddTo(Strip.Items);
-                e.Cancel = args.Cancel || Strip.Items.Count == 0;
+                strip.Items.Clear();
+                if (!args.Cancel) Items.AddTo(strip.Items);
+                e.Cancel = args.Cancel || strip.Items.Count == 0;
             };
-            Strip.Closed += (s, e) => Closed?.Invoke(this, EventArgs.Empty);
         }
-
-        public KryptonContextMenu(IContainer container) : this() { container.Add(this); }
 
         public KryptonContextMenuCollection Items { get; private set; }
         public PaletteMode PaletteMode { get; set; }
-        public object Caller { get; private set; }
         public object Tag { get; set; }
 
-        public bool Show(object caller, Point screenPt)
-        {
-            Caller = caller;
-            Strip.Show(screenPt);
-            return Strip.Visible;
-        }
+        internal void Show(object caller, Point screenPt) { strip.Show(screenPt); }
 
-        public bool Show(Point screenPt) { return Show(null, screenPt); }
-
-        public bool Show(object caller) { return Show(caller, Cursor.Position); }
-
-        public void Close() { Strip.Close(); }
-        public void Close(ToolStripDropDownCloseReason reason) { Strip.Close(reason); }
+        public void Close(ToolStripDropDownCloseReason reason) { strip.Close(reason); }
     }
 
     /// <summary>A block of items shown together.</summary>
     public class KryptonContextMenuItems : KryptonContextMenuItemBase
     {
         public KryptonContextMenuItems() { Items = new KryptonContextMenuItemCollection(); }
-        public KryptonContextMenuItems(KryptonContextMenuItemBase[] children) : this() { Items.AddRange(children); }
 
         public KryptonContextMenuItemCollection Items { get; private set; }
         public bool ImageColumn { get; set; }
         internal override void AddTo(ToolStripItemCollection target) { Items.AddTo(target); }
     }
 
-    /// <summary>A menu entry: clicking it raises Click and runs its command; its own Items make a sub-menu.</summary>
+    /// <summary>A menu entry: clicking it raises Click and runs its command, whose Text/Enabled/Checked it shows.</summary>
     public class KryptonContextMenuItem : KryptonContextMenuItemBase
     {
         readonly CommandLink link = new CommandLink(c => { });
-        bool isChecked;
 
         public event EventHandler Click;
-        public event EventHandler CheckedChanged;
 
-        public KryptonContextMenuItem() { Items = new KryptonContextMenuCollection(); }
-        public KryptonContextMenuItem(string text) : this() { Text = text; }
+        public KryptonContextMenuItem() { }
+        public KryptonContextMenuItem(string text) { Text = text; }
         public KryptonContextMenuItem(string text, EventHandler clickHandler) : this(text) { if (clickHandler != null) Click += clickHandler; }
-        public KryptonContextMenuItem(string text, Image image, EventHandler clickHandler) : this(text, clickHandler) { Image = image; }
 
         public string Text { get; set; } = "";
-        public string ExtraText { get; set; }
         public Image Image { get; set; }
         public Color ImageTransparentColor { get; set; }
         public bool Enabled { get; set; } = true;
-        public bool CheckOnClick { get; set; }
-        public bool AutoClose { get; set; } = true;
+        public bool Checked { get; set; }
         public Keys ShortcutKeys { get; set; }
-        public KryptonContextMenuCollection Items { get; private set; }
         public KryptonCommand KryptonCommand { get { return link.Command; } set { link.Command = value; } }
-
-        public bool Checked
-        {
-            get { return isChecked; }
-            set { if (isChecked == value) return; isChecked = value; CheckedChanged?.Invoke(this, EventArgs.Empty); }
-        }
-
-        public CheckState CheckState
-        {
-            get { return Checked ? CheckState.Checked : CheckState.Unchecked; }
-            set { Checked = value != CheckState.Unchecked; }
-        }
-
-        public void PerformClick()
-        {
-            if (CheckOnClick) Checked = !Checked;
-            Click?.Invoke(this, EventArgs.Empty);
-            link.Execute();
-        }
 
         internal override void AddTo(ToolStripItemCollection target)
         {
@@ -135,12 +94,16 @@ namespace ComponentFactory.Krypton.Toolkit
                 Enabled = command != null ? command.Enabled : Enabled,
                 Checked = command != null ? command.Checked : Checked,
                 ShortcutKeys = ShortcutKeys,
-                ShortcutKeyDisplayString = ExtraText,
                 Tag = this
             };
-            Items.AddTo(item.DropDownItems);
-            if (item.DropDownItems.Count == 0) item.Click += (s, e) => PerformClick();
+            item.Click += (s, e) => PerformClick();
             target.Add(item);
+        }
+
+        public void PerformClick()
+        {
+            Click?.Invoke(this, EventArgs.Empty);
+            link.Execute();
         }
     }
 
@@ -152,9 +115,6 @@ namespace ComponentFactory.Krypton.Toolkit
     /// <summary>A bold heading line in a menu.</summary>
     public class KryptonContextMenuHeading : KryptonContextMenuItemBase
     {
-        public KryptonContextMenuHeading() { }
-        public KryptonContextMenuHeading(string text) { Text = text; }
-
         public string Text { get; set; } = "";
         public string ExtraText { get; set; }
         public Color ImageTransparentColor { get; set; }
@@ -167,45 +127,24 @@ namespace ComponentFactory.Krypton.Toolkit
         }
     }
 
-    /// <summary>A check box line in a menu: clicking it flips Checked.</summary>
+    /// <summary>A check box line in a menu: clicking it flips Checked, then raises Click.</summary>
     public class KryptonContextMenuCheckBox : KryptonContextMenuItemBase
     {
-        bool isChecked;
-
         public event EventHandler Click;
-        public event EventHandler CheckedChanged;
-
-        public KryptonContextMenuCheckBox() { }
-        public KryptonContextMenuCheckBox(string text) { Text = text; }
 
         public string Text { get; set; } = "";
         public string ExtraText { get; set; }
         public Color ImageTransparentColor { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool AutoClose { get; set; } = true;
-
-        public bool Checked
-        {
-            get { return isChecked; }
-            set { if (isChecked == value) return; isChecked = value; CheckedChanged?.Invoke(this, EventArgs.Empty); }
-        }
-
-        public CheckState CheckState
-        {
-            get { return Checked ? CheckState.Checked : CheckState.Unchecked; }
-            set { Checked = value != CheckState.Unchecked; }
-        }
-
-        public void PerformClick()
-        {
-            Checked = !Checked;
-            Click?.Invoke(this, EventArgs.Empty);
-        }
+        public bool Checked { get; set; }
 
         internal override void AddTo(ToolStripItemCollection target)
         {
-            var item = new ToolStripMenuItem(Text) { Checked = Checked, Enabled = Enabled, Tag = this };
-            item.Click += (s, e) => PerformClick();
+            var item = new ToolStripMenuItem(Text) { Checked = Checked, Tag = this };
+            item.Click += (s, e) =>
+            {
+                Checked = !Checked;
+                Click?.Invoke(this, EventArgs.Empty);
+            };
             target.Add(item);
         }
     }

@@ -9,7 +9,6 @@ namespace ComponentFactory.Krypton.Toolkit
     public class KryptonForm : Form
     {
         public bool AllowFormChrome { get; set; }
-        public PaletteMode PaletteMode { get; set; }
         public PaletteValues StateCommon { get; } = new PaletteValues();
     }
 
@@ -18,7 +17,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteMode PaletteMode { get; set; }
         public PaletteBackStyle PanelBackStyle { get; set; }
         public PaletteValues StateCommon { get; } = new PaletteValues();
-        public PaletteValues StateNormal { get; } = new PaletteValues();
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -38,7 +36,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public ContentValues Values { get; private set; }
         public ButtonStyle ButtonStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
 
         public override string Text
         {
@@ -90,7 +87,7 @@ namespace ComponentFactory.Krypton.Toolkit
         }
     }
 
-    /// <summary>A TextBox; its button specs sit at its right edge.</summary>
+    /// <summary>A plain TextBox filling the control, with its button specs at the right edge; text, keys and focus pass through.</summary>
     public class KryptonTextBox : Control
     {
         public class TextBoxButtonSpecCollection : ButtonSpecCollection<ButtonSpecAny>
@@ -98,14 +95,47 @@ namespace ComponentFactory.Krypton.Toolkit
             internal TextBoxButtonSpecCollection(Control host) : base(host) { }
         }
 
-        public KryptonTextBox() { ButtonSpecs = new TextBoxButtonSpecCollection(this); }
+        readonly TextBox box = new TextBox { Dock = DockStyle.Fill, BorderStyle = BorderStyle.None };
 
-        public TextBox TextBox { get { return null; } }
+        public KryptonTextBox()
+        {
+            Size = new Size(100, 20);
+            Padding = new Padding(2);
+            BackColor = SystemColors.Window;
+            Controls.Add(box);
+            ButtonSpecs = new TextBoxButtonSpecCollection(this);
+            box.TextChanged += (s, e) => OnTextChanged(e);
+            box.KeyDown += (s, e) => OnKeyDown(e);
+            box.KeyUp += (s, e) => OnKeyUp(e);
+            box.KeyPress += (s, e) => OnKeyPress(e);
+            box.PreviewKeyDown += (s, e) => OnPreviewKeyDown(e);
+        }
+
+        public TextBox TextBox { get { return box; } }
         public TextBoxButtonSpecCollection ButtonSpecs { get; private set; }
         public bool AllowButtonSpecToolTips { get; set; }
         public InputControlStyle InputControlStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
         public PaletteValues StateCommon { get; } = new PaletteValues();
+
+        public override string Text { get { return box.Text; } set { box.Text = value; } }
+        public HorizontalAlignment TextAlign { get { return box.TextAlign; } set { box.TextAlign = value; } }
+        public bool Multiline { get { return box.Multiline; } set { box.Multiline = value; } }
+        public bool AcceptsReturn { get { return box.AcceptsReturn; } set { box.AcceptsReturn = value; } }
+        public bool AcceptsTab { get { return box.AcceptsTab; } set { box.AcceptsTab = value; } }
+        public ScrollBars ScrollBars { get { return box.ScrollBars; } set { box.ScrollBars = value; } }
+        public int SelectionStart { get { return box.SelectionStart; } set { box.SelectionStart = value; } }
+        public int SelectionLength { get { return box.SelectionLength; } set { box.SelectionLength = value; } }
+        public string SelectedText { get { return box.SelectedText; } set { box.SelectedText = value; } }
+        public void SelectAll() { box.SelectAll(); }
+        public void Clear() { box.Clear(); }
+        public new bool Focus() { return box.Focus(); }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            box.Focus();
+        }
     }
 
     public class KryptonCheckBox : CheckBox
@@ -138,13 +168,11 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonComboBox : ComboBox
     {
-        public ComboBox ComboBox { get { return this; } }
         public PaletteBackStyle DropBackStyle { get; set; }
         public ButtonStyle DropButtonStyle { get; set; }
         public ButtonStyle ItemStyle { get; set; }
         public InputControlStyle InputControlStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
     }
 
     /// <summary>A list entry: the list shows its ShortText.</summary>
@@ -152,10 +180,9 @@ namespace ComponentFactory.Krypton.Toolkit
     {
         public KryptonListItem() { }
         public KryptonListItem(string shortText) { ShortText = shortText; }
-        public KryptonListItem(string shortText, string longText) { ShortText = shortText; LongText = longText; }
+        public KryptonListItem(string shortText, string longText) { ShortText = shortText; }
 
         public string ShortText { get; set; }
-        public string LongText { get; set; }
         public Image Image { get; set; }
         public object Tag { get; set; }
         public override string ToString() { return ShortText ?? ""; }
@@ -168,7 +195,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteBackStyle BackStyle { get; set; }
         public new PaletteBorderStyle BorderStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
     }
 
     public class KryptonNumericUpDown : NumericUpDown
@@ -176,25 +202,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public NumericUpDown NumericUpDown { get { return this; } }
         public InputControlStyle InputControlStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
-    }
-
-    /// <summary>A GroupBox whose Panel (filling it) takes the child controls; Values.Heading is its caption.</summary>
-    public class KryptonGroupBox : GroupBox, ISupportInitialize
-    {
-        public KryptonGroupBox()
-        {
-            Panel = new KryptonPanel { Dock = DockStyle.Fill };
-            Controls.Add(Panel);
-            Values = new ContentValues(() => Text, v => Text = v);
-        }
-
-        public KryptonPanel Panel { get; private set; }
-        public ContentValues Values { get; private set; }
-        public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
-        public void BeginInit() { }
-        public void EndInit() { }
     }
 
     /// <summary>A heading line: Values.Heading is its text.</summary>
@@ -216,9 +223,6 @@ namespace ComponentFactory.Krypton.Toolkit
 
         public ContentValues Values { get; private set; }
         public HeaderButtonSpecCollection ButtonSpecs { get; private set; }
-        public HeaderStyle HeaderStyle { get; set; }
-        public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
     }
 
     /// <summary>A heading line (with its button specs) above a Panel that takes the child controls; Collapsed leaves only the heading.</summary>
@@ -231,7 +235,7 @@ namespace ComponentFactory.Krypton.Toolkit
 
         readonly Label primary = new Label { Dock = DockStyle.Top, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
         readonly Label secondary = new Label { Dock = DockStyle.Bottom, Height = 20, TextAlign = ContentAlignment.MiddleLeft };
-        bool collapsed;
+        bool collapsed, secondaryVisible = true;
         int expandedHeight;
 
         public KryptonHeaderGroup()
@@ -250,8 +254,7 @@ namespace ComponentFactory.Krypton.Toolkit
         public HeaderGroupButtonSpecCollection ButtonSpecs { get; private set; }
         public ContentValues ValuesPrimary { get; private set; }
         public ContentValues ValuesSecondary { get; private set; }
-        public bool HeaderVisiblePrimary { get { return primary.Visible; } set { primary.Visible = value; } }
-        public bool HeaderVisibleSecondary { get { return secondary.Visible; } set { secondary.Visible = value; } }
+        public bool HeaderVisibleSecondary { get { return secondaryVisible; } set { secondaryVisible = value; secondary.Visible = value && !collapsed; } }
         public HeaderStyle HeaderStylePrimary { get; set; }
         public HeaderStyle HeaderStyleSecondary { get; set; }
         public HeaderGroupCollapsedTarget CollapseTarget { get; set; }
@@ -261,10 +264,10 @@ namespace ComponentFactory.Krypton.Toolkit
         public bool AllowButtonSpecToolTips { get; set; }
         public ToolTipValues ToolTipManager { get; } = new ToolTipValues();
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
         public void BeginInit() { }
         public void EndInit() { }
 
+        /// <summary>Collapsed leaves only the primary heading.</summary>
         public bool Collapsed
         {
             get { return collapsed; }
@@ -274,7 +277,8 @@ namespace ComponentFactory.Krypton.Toolkit
                 collapsed = value;
                 if (value) expandedHeight = Height;
                 Panel.Visible = !value;
-                Height = value ? (primary.Visible ? primary.Height : 0) + (secondary.Visible && CollapseTarget != HeaderGroupCollapsedTarget.CollapsedToPrimary ? secondary.Height : 0) : expandedHeight;
+                secondary.Visible = !value && secondaryVisible;
+                Height = value ? primary.Height : expandedHeight;
             }
         }
 
@@ -290,7 +294,6 @@ namespace ComponentFactory.Krypton.Toolkit
     public class ToolTipValues
     {
         public int ShowInterval { get; set; }
-        public int CloseInterval { get; set; }
     }
 
     public class KryptonSplitterPanel : KryptonPanel { }
@@ -311,7 +314,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteBackStyle ContainerBackStyle { get; set; }
         public SeparatorStyle SeparatorStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -345,7 +347,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public ContentValues Values { get; private set; }
         public ButtonStyle ButtonStyle { get; set; }
         public PaletteMode PaletteMode { get; set; }
-        public PaletteValues StateCommon { get; } = new PaletteValues();
     }
 
     public class KryptonDataGridView : DataGridView

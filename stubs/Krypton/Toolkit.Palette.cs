@@ -5,8 +5,8 @@ using System.Windows.Forms;
 
 namespace ComponentFactory.Krypton.Toolkit
 {
-    public enum PaletteMode { Global, Inherit, ProfessionalSystem, ProfessionalOffice2003, Office2007Blue, Office2010Blue, Custom }
-    public enum PaletteState { Normal, Disabled, Tracking, Pressed, CheckedNormal }
+    public enum PaletteMode { Global, Inherit }
+    public enum PaletteState { Normal }
     public enum PaletteBackStyle
     {
         ControlAlternate, ControlClient, ControlCustom2, ControlRibbon, ControlToolTip, DockSideList, FormMain, GridBackLight,
@@ -14,21 +14,21 @@ namespace ComponentFactory.Krypton.Toolkit
     }
     public enum PaletteBorderStyle { ControlClient, InputControlStandalone }
     public enum PaletteContentStyle { HeaderForm, LabelNormalControl }
-    public enum PaletteDrawBorders { Inherit, None, Top, Bottom, Left, Right, All }
-    public enum PaletteRelativeAlign { Inherit, Near, Center, Far }
-    public enum PaletteRelativeEdgeAlign { Inherit, Near, Far }
-    public enum PaletteTextTrim { Inherit, Hide, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
-    public enum PaletteButtonStyle { Inherit, Standalone, BreadCrumb }
-    public enum PaletteButtonOrientation { Inherit, FixedTop }
+    public enum PaletteDrawBorders { Inherit, None, Top, Left, Right }
+    public enum PaletteRelativeAlign { Center, Far }
+    public enum PaletteRelativeEdgeAlign { Inherit, Far }
+    public enum PaletteTextTrim { EllipsisCharacter, EllipsisWord, EllipsisPath }
+    public enum PaletteButtonStyle { BreadCrumb }
+    public enum PaletteButtonOrientation { Inherit }
     public enum LabelStyle { NormalControl, AlternateControl, ItalicControl }
     public enum ButtonStyle { Standalone, InputControl, ListItem, Ribbon }
-    public enum InputControlStyle { Standalone, Ribbon }
-    public enum HeaderStyle { Primary, Secondary, DockInactive, Nonclickable, None }
-    public enum DataGridViewStyle { List, Sheet }
-    public enum GridStyle { List, Sheet }
-    public enum SeparatorStyle { LowProfile, HighProfile, HighInternalProfile }
-    public enum HeaderGroupCollapsedTarget { CollapsedToPrimary, CollapsedToSecondary, CollapsedToBoth }
-    public enum TabStyle { HighProfile, StandardProfile, OneNote }
+    public enum InputControlStyle { Standalone }
+    public enum HeaderStyle { Primary, Secondary, DockInactive }
+    public enum DataGridViewStyle { List }
+    public enum GridStyle { List }
+    public enum SeparatorStyle { LowProfile }
+    public enum HeaderGroupCollapsedTarget { CollapsedToPrimary }
+    public enum TabStyle { OneNote }
 
     /// <summary>Any look setting the callers make (colours, fonts, borders, padding); kept and not drawn.</summary>
     public class PaletteValues
@@ -52,7 +52,6 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteRelativeAlign TextH { get; set; }
         public PaletteRelativeAlign ImageH { get; set; }
         public PaletteDrawBorders DrawBorders { get; set; }
-        public Padding Padding { get; set; }
         public Padding PageButtonSpecPadding { get; set; }
         public PaletteBackStyle BackStyle { get; set; }
     }
@@ -80,7 +79,6 @@ namespace ComponentFactory.Krypton.Toolkit
     public interface IPalette
     {
         Color GetBackColor1(PaletteBackStyle style, PaletteState state);
-        Color GetContentLongTextColor1(PaletteContentStyle style, PaletteState state);
         Font GetContentShortTextFont(PaletteContentStyle style, PaletteState state);
         KryptonColorTable ColorTable { get; }
     }
@@ -103,7 +101,5 @@ namespace ComponentFactory.Krypton.Toolkit
         public KryptonManager() { }
         public KryptonManager(IContainer container) { container.Add(this); }
         public static IPalette CurrentGlobalPalette { get { return global; } }
-        public PaletteMode GlobalPaletteMode { get; set; }
-        public KryptonPalette GlobalPalette { get; set; }
     }
 }
