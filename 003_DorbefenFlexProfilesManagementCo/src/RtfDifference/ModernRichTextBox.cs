@@ -8,10 +8,10 @@ namespace RtfDifference
     public class ModernRichTextBox : RichTextBox
     {
         /// <summary>
-        /// Loaded once per process; IntPtr.Zero when the library cannot be loaded, and the box then
-        /// keeps the default class.
+        /// Loaded once per process; IntPtr.Zero when the library cannot be loaded (or off Windows,
+        /// where there is no kernel32 to load it), and the box then keeps the default class.
         /// </summary>
-        private static IntPtr msftEditDll = LoadLibrary("MsftEdit.dll");
+        private static IntPtr msftEditDll = Environment.OSVersion.Platform == PlatformID.Win32NT ? LoadLibrary("MsftEdit.dll") : IntPtr.Zero;
 
         [DllImport("kernel32.dll", EntryPoint = "LoadLibraryW", CharSet = CharSet.Unicode, SetLastError = true)]
         private static extern IntPtr LoadLibrary(string dllName);

@@ -249,8 +249,8 @@ namespace Dorbefen.FlexProfiles.Support
         int IComparer.Compare(object x, object y)
         {
             // A null or non-string argument makes "as" give null and Split throw.
-            string[] x1 = (x as string).Split('\\');
-            string[] y1 = (y as string).Split('\\');
+            string[] x1 = (x as string).Split(Path.DirectorySeparatorChar);
+            string[] y1 = (y as string).Split(Path.DirectorySeparatorChar);
 
             // A path that is a prefix of the other (equal segments up to its end) falls through to
             // 0.

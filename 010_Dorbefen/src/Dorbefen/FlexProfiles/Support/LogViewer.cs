@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
+using RtfDifference;
 
 namespace Dorbefen.FlexProfiles.Support
 {
@@ -469,6 +470,8 @@ namespace Dorbefen.FlexProfiles.Support
 				LogText.Rtf = RTF_NOMATCH;
 				textSearchString.Enabled = cbMatchCase.Enabled = false;
 			}
+			// Searches start at the caret, which Windows puts at the start when Rtf is set (Mono at the end).
+			LogText.Select(0, 0);
 
 			// Workaround for rich text boxes resetting zoom to 100% when setting Rtf
 			LogText.ZoomFactor = 1/* Propagate change */;
@@ -571,7 +574,7 @@ namespace Dorbefen.FlexProfiles.Support
 			// appended entry. This is skipped when the placeholder text is showing.
 			if (textSearchString.Enabled && LogText.Lines.Length > 1)
 			{
-				line = LogText.Lines[LogText.Lines.Length - 1];
+				line = Array.FindLast(LogText.Lines, text => text.Length > 0);
 			}
 
 			ShowLogFile(null);
@@ -625,10 +628,10 @@ namespace Dorbefen.FlexProfiles.Support
 		private void UpdateFileWatcherControls()
 		{
 			// Either control needing Invoke means this is not the UI thread. The method re-enters
-			// itself through Invoke.
+			// itself through the form's Invoke (the hidden Reload button may have no handle yet).
 			if (btnReloadLogFile.InvokeRequired || cbWatchLogFile.InvokeRequired)
 			{
-				btnReloadLogFile.Invoke(new MethodInvoker(UpdateFileWatcherControls));
+				Invoke(new MethodInvoker(UpdateFileWatcherControls));
 			}
 			else
 			{

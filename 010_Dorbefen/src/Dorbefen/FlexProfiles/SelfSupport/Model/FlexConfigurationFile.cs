@@ -12,7 +12,7 @@ using System.ComponentModel;
 /// Reads an INI-style file in full at construction; I/O errors propagate from the constructor. Only
 /// the [Metadata] and [Information] sections are parsed.
 /// </summary>
-internal class FlexConfigurationFile
+public class FlexConfigurationFile
 {
 	private const string SectionMetadata = "Metadata";
 	private const string SectionInformation = "Information";
