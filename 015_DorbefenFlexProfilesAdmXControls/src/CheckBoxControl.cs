@@ -51,7 +51,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
         /// <summary>
         /// Reading this property records the reason in _ignoreReasons without duplicates. The
-        /// client extension test comes first and ends the check, so AffectsOtherGpo is added only
+        /// client extension test comes first and ends the check, so UnsupportedRegistryLocation is added only
         /// when there is no client extension.
         /// </summary>
         public override bool ControlIgnored
@@ -60,18 +60,18 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
             {
                 if (_presentation.Element?.ClientExtension.Length > 0)
                 {
-                    if (_ignoreReasons.Contains(ModelCommon.IgnoreReasons.ClientExt) == false)
+                    if (_ignoreReasons.Contains(ModelCommon.IgnoreReasons.ClientSideExtensionIsNotSupported) == false)
                     {
-                        _ignoreReasons.Add(ModelCommon.IgnoreReasons.ClientExt);
+                        _ignoreReasons.Add(ModelCommon.IgnoreReasons.ClientSideExtensionIsNotSupported);
                     }
                     return true;
                 }
 
                 if (ModelCommon.Locations.IsGpoLocation(GetKey()) == false)
                 {
-                    if (_ignoreReasons.Contains(ModelCommon.IgnoreReasons.AffectsOtherGpo) == false)
+                    if (_ignoreReasons.Contains(ModelCommon.IgnoreReasons.UnsupportedRegistryLocation) == false)
                     {
-                        _ignoreReasons.Add(ModelCommon.IgnoreReasons.AffectsOtherGpo);
+                        _ignoreReasons.Add(ModelCommon.IgnoreReasons.UnsupportedRegistryLocation);
                     }
                     return true;
                 }
@@ -117,7 +117,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                         if (_presentation.Element.TrueValue != null)
                         {
                             Data.IGpoSettingAction sa = se.Actions.CreateNewAction();
-                            sa.Action = StorageAction.DeleteValue;
+                            sa.Action = StorageAction.RemoveValue;
                             sa.Key = GetKey();
                             sa.ValueName = _presentation.Element.ValueName;
                             se.Actions.Add(sa);
@@ -125,7 +125,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                         if (_presentation.Element.FalseValue != null)
                         {
                             Data.IGpoSettingAction sa = se.Actions.CreateNewAction();
-                            sa.Action = StorageAction.DeleteValue;
+                            sa.Action = StorageAction.RemoveValue;
                             sa.Key = GetKey();
                             sa.ValueName = _presentation.Element.ValueName;
                             se.Actions.Add(sa);
@@ -151,33 +151,33 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                             // removes the value name instead of writing it.
                             switch(value.ValueType)
                             {
-                                case ModelCommon.Value.Type.DWord:
+                                case ModelCommon.Value.Type.DecimalValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.DWord;
                                         sa.ValueDataAsLong = (decimal)value.AsDecimal;
                                         break;
                                     }
 
-                                case ModelCommon.Value.Type.QWord:
+                                case ModelCommon.Value.Type.LongDecimalValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.QWord;
                                         sa.ValueDataAsLong = (decimal)value.AsDecimal;
                                         break;
                                     }
 
-                                case ModelCommon.Value.Type.String:
+                                case ModelCommon.Value.Type.StringValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.String;
                                         sa.ValueDataAsString = value.AsString;
                                         break;
                                     }
 
-                                case ModelCommon.Value.Type.Delete:
+                                case ModelCommon.Value.Type.DeleteValue:
                                     {
-                                        sa.Action = StorageAction.DeleteValue;
+                                        sa.Action = StorageAction.RemoveValue;
                                         break;
                                     }
                             }
@@ -212,13 +212,13 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
                             if (_chk.Checked)
                             {
-                                sa.Action = StorageAction.UpdateValue;
+                                sa.Action = StorageAction.AddValue;
                                 sa.ValueType = StorageValueKind.DWord;
                                 sa.ValueDataAsLong = 1;
                             }
                             else
                             {
-                                sa.Action = StorageAction.DeleteValue;
+                                sa.Action = StorageAction.RemoveValue;
                             }
 
                             se.Actions.Add(sa);
@@ -244,30 +244,30 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                             // the FalseValue data. QWord writes the FalseValue number.
                             switch (val.ValueType)
                             {
-                                case ModelCommon.Value.Type.DWord:
+                                case ModelCommon.Value.Type.DecimalValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.DWord;
                                         sa.ValueDataAsLong = 0;
                                         break;
                                     }
-                                case ModelCommon.Value.Type.QWord:
+                                case ModelCommon.Value.Type.LongDecimalValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.QWord;
                                         sa.ValueDataAsLong = (decimal) val.AsDecimal;
                                         break;
                                     }
-                                case ModelCommon.Value.Type.String:
+                                case ModelCommon.Value.Type.StringValue:
                                     {
-                                        sa.Action = StorageAction.UpdateValue;
+                                        sa.Action = StorageAction.AddValue;
                                         sa.ValueType = StorageValueKind.String;
                                         sa.ValueDataAsString = "";
                                         break;
                                     }
-                                case ModelCommon.Value.Type.Delete:
+                                case ModelCommon.Value.Type.DeleteValue:
                                     {
-                                        sa.Action = StorageAction.DeleteValue;
+                                        sa.Action = StorageAction.RemoveValue;
                                         break;
                                     }
                             }
@@ -285,7 +285,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                                 foreach (ModelCommon.Value val2 in item)
                                 {
                                     Data.IGpoSettingAction sa = se.Actions.CreateNewAction();
-                                    sa.Action = StorageAction.DeleteValue;
+                                    sa.Action = StorageAction.RemoveValue;
                                     sa.Key = item.Key;
                                     sa.ValueName = item.ValueName;
                                     se.Actions.Add(sa);
@@ -300,7 +300,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                             sa.Key = GetKey();
                             sa.ValueName = _presentation.Element.ValueName;
 
-                            sa.Action = StorageAction.DeleteValue;
+                            sa.Action = StorageAction.RemoveValue;
 
                             se.Actions.Add(sa);
                         }
@@ -325,25 +325,25 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
             switch (v.ValueType)
             {
-                case ModelCommon.Value.Type.DWord:
+                case ModelCommon.Value.Type.DecimalValue:
                     {
-                        sa.Action = StorageAction.UpdateValue;
+                        sa.Action = StorageAction.AddValue;
                         sa.ValueType = StorageValueKind.DWord;
                         sa.ValueDataAsLong = (decimal)v.AsDecimal;
                         break;
                     }
 
-                case ModelCommon.Value.Type.String:
+                case ModelCommon.Value.Type.StringValue:
                     {
-                        sa.Action = StorageAction.UpdateValue;
+                        sa.Action = StorageAction.AddValue;
                         sa.ValueType = StorageValueKind.String;
                         sa.ValueDataAsString = v.AsString;
                         break;
                     }
 
-                case ModelCommon.Value.Type.Delete:
+                case ModelCommon.Value.Type.DeleteValue:
                     {
-                        sa.Action = StorageAction.DeleteValue;
+                        sa.Action = StorageAction.RemoveValue;
                         break;
                     }
             }

@@ -102,15 +102,15 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
             {
                 if (_presentation.Element.ClientExtension.Length > 0)
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.ClientExtensionPresent))
-                        _ignoreReasons.Add(IgnoreReasons.ClientExtensionPresent);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.ClientSideExtensionIsNotSupported))
+                        _ignoreReasons.Add(IgnoreReasons.ClientSideExtensionIsNotSupported);
                     return true;
                 }
 
                 if (!Locations.IsGpoLocation(string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key))
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.PolicyKeyCrossesGPOBoundaries))
-                        _ignoreReasons.Add(IgnoreReasons.PolicyKeyCrossesGPOBoundaries);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.UnsupportedRegistryLocation))
+                        _ignoreReasons.Add(IgnoreReasons.UnsupportedRegistryLocation);
                     return true;
                 }
                 return false;
@@ -123,7 +123,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
         {
             if (ControlIgnored)
                 return true;
-            // Only an enabled policy writes a value, so Disabled and Undefined always pass.
+            // Only an enabled policy writes a value, so Disabled and NotConfigured always pass.
             if (status != PolicyState.Enabled)
                 return true;
 
@@ -147,7 +147,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 return;
 
             // Any earlier actions of the element are cleared below, so each save leaves exactly
-            // one action for Enabled, Disabled or Undefined.
+            // one action for Enabled, Disabled or NotConfigured.
             IGpoSettingElement e = settings.Elements.FindOrCreate(_presentation.Element.ID);
             e.Enabled = true;
 
@@ -160,7 +160,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 case PolicyState.Enabled:
 
                     IGpoSettingAction a = e.Actions.CreateNewAction();
-                    a.Action = GpoSettingActionType.CreateOrUpdate;
+                    a.Action = GpoSettingActionType.AddValue;
                     a.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                     a.ValueName = _presentation.Element.ValueName;
                     // Expandable elements store an expandable string so environment references
@@ -172,14 +172,14 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
                 // Not configured is treated like disabled here: the value is deleted so no stale
                 // sub-setting remains.
-                case PolicyState.Undefined:
+                case PolicyState.NotConfigured:
                 case PolicyState.Disabled:
                     /*
                      * If this policy is not configured, and the sub-setting exists, remove it
                      */
 
                     IGpoSettingAction a1 = e.Actions.CreateNewAction();
-                    a1.Action = GpoSettingActionType.Delete;
+                    a1.Action = GpoSettingActionType.RemoveValue;
                     a1.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                     a1.ValueName = _presentation.Element.ValueName;
                     e.Actions.Add(a1);

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.AdmX.Model.Presentation;
 using Dorbefen.FlexProfiles.AdmX.Data;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace Dorbefen.FlexProfiles.AdmX.Controls
 {
@@ -74,11 +75,11 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
             get
             {
                 // A client-side extension takes precedence: when both conditions hold, only
-                // hasClientSideExtension is recorded.
+                // ClientSideExtensionIsNotSupported is recorded.
                 if (_presentation.Element.ClientExtension.Length > 0)
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.hasClientSideExtension))
-                        _ignoreReasons.Add(IgnoreReasons.hasClientSideExtension);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.ClientSideExtensionIsNotSupported))
+                        _ignoreReasons.Add(IgnoreReasons.ClientSideExtensionIsNotSupported);
 
                     return true;
                 }
@@ -87,8 +88,8 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 // the element key is null or empty.
                 if (!Locations.IsGpoLocation(string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key))
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.notAGpoLocation))
-                        _ignoreReasons.Add(IgnoreReasons.notAGpoLocation);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.UnsupportedRegistryLocation))
+                        _ignoreReasons.Add(IgnoreReasons.UnsupportedRegistryLocation);
 
                     return true;
                 }
@@ -180,7 +181,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                     if (item.Value != null)
                     {
                         IGpoSettingAction action = el.Actions.CreateNewAction();
-                        action.Action = GpoSettingActionType.delete;
+                        action.Action = GpoSettingActionType.RemoveValue;
                         action.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                         action.ValueName = _presentation.Element.ValueName;
 
@@ -194,7 +195,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                             foreach (Value v in vi)
                             {
                                 IGpoSettingAction action = el.Actions.CreateNewAction();
-                                action.Action = GpoSettingActionType.delete;
+                                action.Action = GpoSettingActionType.RemoveValue;
                                 action.Key = vi.Key;
                                 action.ValueName = vi.ValueName;
 
@@ -244,23 +245,23 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
             switch (v.ValueType)
             {
-                case Value.Type.Numeric:
-                    action.Action = GpoSettingActionType.set;
+                case Value.Type.DecimalValue:
+                    action.Action = GpoSettingActionType.AddValue;
                     action.ValueType = Microsoft.Win32.RegistryValueKind.DWord;
                     // Numeric values are written as a DWord registry value.
                     action.ValueDataAsLong = (decimal)v.AsDecimal;
                     break;
 
-                case Value.Type.Text:
-                    action.Action = GpoSettingActionType.set;
+                case Value.Type.StringValue:
+                    action.Action = GpoSettingActionType.AddValue;
                     action.ValueType = Microsoft.Win32.RegistryValueKind.String;
                     action.ValueDataAsString = v.AsString;
                     break;
 
                 // A Delete value yields a delete action even in the Enabled state, so an enabled
                 // choice can still remove a registry value.
-                case Value.Type.Delete:
-                    action.Action = GpoSettingActionType.delete;
+                case Value.Type.DeleteValue:
+                    action.Action = GpoSettingActionType.RemoveValue;
                     break;
 
                 // Unrecognised types return the new action with no action type or data set, and

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Dorbefen.FlexProfiles.AdmX.Model;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Dorbefen.FlexProfiles.AdmX.Controls
 {

@@ -104,8 +104,8 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 // 2. ... by reg key !!!!
                 if (_presentation.Element.ClientExtension.Length > 0)
                 {
-                    if (!_ignoreReasons.Contains(Model.IgnoreReasons.RequiresClientExtension))
-                        _ignoreReasons.Add(Model.IgnoreReasons.RequiresClientExtension);
+                    if (!_ignoreReasons.Contains(Model.IgnoreReasons.ClientSideExtensionIsNotSupported))
+                        _ignoreReasons.Add(Model.IgnoreReasons.ClientSideExtensionIsNotSupported);
                     return true;
                 }
 
@@ -113,8 +113,8 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 				//it is still possible per preferences !!!
 				if (!Model.Locations.IsGpoLocation(string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key))
 				{
-					if (!_ignoreReasons.Contains(Model.IgnoreReasons.UnsupportedRegPath))
-						_ignoreReasons.Add(Model.IgnoreReasons.UnsupportedRegPath);
+					if (!_ignoreReasons.Contains(Model.IgnoreReasons.UnsupportedRegistryLocation))
+						_ignoreReasons.Add(Model.IgnoreReasons.UnsupportedRegistryLocation);
 					return true;
 				}
 				return false;
@@ -258,7 +258,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 							// Placed ahead of the additions so that, applied in order, it clears
 							// old values without removing the new ones.
 							IGpoSettingAction deleteKey = setting.Actions.CreateNewAction();
-							deleteKey.Action = GpoSettingActionType.DeleteKey;
+							deleteKey.Action = GpoSettingActionType.RemoveAllValues;
 							deleteKey.Key =string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
 							setting.Actions.Add(deleteKey);
 
@@ -319,7 +319,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 					if (!_presentation.Element.Additive)
 					{
 						IGpoSettingAction deleteKey = setting.Actions.CreateNewAction();
-						deleteKey.Action = GpoSettingActionType.DeleteKey;
+						deleteKey.Action = GpoSettingActionType.RemoveAllValues;
 						deleteKey.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
 						setting.Actions.Add(deleteKey);
 					}
@@ -332,7 +332,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 							{
 								IGpoSettingAction actionElement = setting.Actions.CreateNewAction();
 
-								actionElement.Action = GpoSettingActionType.DeleteValue;
+								actionElement.Action = GpoSettingActionType.RemoveValue;
                             actionElement.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
 
                             actionElement.ValueName = nme.Name;
@@ -347,7 +347,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 							{
 								IGpoSettingAction actionElement = setting.Actions.CreateNewAction();
 
-								actionElement.Action = GpoSettingActionType.DeleteValue;
+								actionElement.Action = GpoSettingActionType.RemoveValue;
                              actionElement.Key = string.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
    
                              actionElement.ValueName = _presentation.Element.ValuePrefix + (valCounter +1).ToString();

@@ -109,22 +109,22 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 {
                     if (_presentation.Decimal.ClientExtension.Length > 0)
                     {
-                        if (!_ignoreReasons.Contains(IgnoreReasons.ClientExtensionPresent))
-                            _ignoreReasons.Add(IgnoreReasons.ClientExtensionPresent);
+                        if (!_ignoreReasons.Contains(IgnoreReasons.ClientSideExtensionIsNotSupported))
+                            _ignoreReasons.Add(IgnoreReasons.ClientSideExtensionIsNotSupported);
                         return true;
                     }
 
                     if (!Locations.IsGpoLocation(string.IsNullOrEmpty(_presentation.Decimal.Key) ? _policyKey : _presentation.Decimal.Key))
                     {
-                        if (!_ignoreReasons.Contains(IgnoreReasons.PolicyKeyCrossesGPOBoundaries))
-                            _ignoreReasons.Add(IgnoreReasons.PolicyKeyCrossesGPOBoundaries);
+                        if (!_ignoreReasons.Contains(IgnoreReasons.UnsupportedRegistryLocation))
+                            _ignoreReasons.Add(IgnoreReasons.UnsupportedRegistryLocation);
                         return true;
                     }
 
                     if (_presentation.Decimal.MinValue > _presentation.Decimal.MaxValue)
                     {
-                        if (!_ignoreReasons.Contains(IgnoreReasons.DecimalMaxBelowDecimalMin))
-                            _ignoreReasons.Add(IgnoreReasons.DecimalMaxBelowDecimalMin);
+                        if (!_ignoreReasons.Contains(IgnoreReasons.InvalidGroupPolicyDefinition))
+                            _ignoreReasons.Add(IgnoreReasons.InvalidGroupPolicyDefinition);
                         return true;
                     }
                 }
@@ -217,7 +217,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
             e.Name = _presentation.Label;
             e.Actions.Clear();
-            // One action is created for every state, but Undefined leaves it unset yet still adds
+            // One action is created for every state, but NotConfigured leaves it unset yet still adds
             // it below.
             IGpoSettingAction action = e.Actions.CreateNewAction();
 
@@ -225,7 +225,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
             switch (status)
             {
                 case PolicyState.Enabled:
-                    action.Action = GpoSettingActionType.CreateOrUpdate;
+                    action.Action = GpoSettingActionType.AddValue;
                     action.Key = string.IsNullOrEmpty(_presentation.Decimal.Key) ? _policyKey : _presentation.Decimal.Key;
                     action.ValueName = _presentation.Decimal.ValueName;
                     action.Soft = _presentation.Decimal.Soft;
@@ -241,14 +241,14 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                         action.ValueDataAsLong = (long)_upDown.Value;
                     }
                     break;
-                case PolicyState.Undefined:
+                case PolicyState.NotConfigured:
                     break;
                 case PolicyState.Disabled:
                     /*
                     * If this policy is disabled, and the sub-setting exists, remove it
                     */
 
-                    action.Action = GpoSettingActionType.Delete;
+                    action.Action = GpoSettingActionType.RemoveValue;
                     action.Key = string.IsNullOrEmpty(_presentation.Decimal.Key) ? _policyKey : _presentation.Decimal.Key;
                     action.ValueName = _presentation.Decimal.ValueName;
 

@@ -93,7 +93,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls {
                     }
 
                     // HKLM or HKCU?
-                    IgnoreReasons reasons = IgnoreReasons.CategoryMachine;
+                    IgnoreReasons reasons = IgnoreReasons.Unknown;
                     if (!Policy.IsPolicySupported(policy, ref reasons) || !Policy.AnyKeyInGpoLocation(policy)) {
                         new_item.ForeColor = Color.Red;
                         // This overwrites the state text that was just added, so an unsupported

@@ -114,7 +114,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 bool ignore = false;
                 // The variable needs a value before it can be passed by ref; IsPolicySupported
                 // sets the actual reason when it returns false.
-                IgnoreReasons reason = IgnoreReasons.Registy_Policy;
+                IgnoreReasons reason = IgnoreReasons.Unknown;
                 if (!Policy.IsPolicySupported(policy, ref reason))
                 {
                     ignore = true;
@@ -303,7 +303,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                         if (_policy.ValueNameExists)
                         {
                             IGpoSettingAction regValue = policy.Actions.CreateNewAction();
-                            regValue.Action = GpoSettingActionType.Create;
+                            regValue.Action = GpoSettingActionType.AddValue;
                             regValue.Key = _policy.Key;
                             regValue.ValueName = _policy.ValueName;
                             regValue.ValueType = Microsoft.Win32.RegistryValueKind.DWord;
@@ -338,7 +338,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                                 IGpoSettingAction regValue = ValueToAction(policy.Actions, items.Key, items.ValueName, value);
                                 // ValueToAction builds a create action from the enabled value, and
                                 // this line turns it into a delete of the same key and value name.
-                                regValue.Action = GpoSettingActionType.Delete;
+                                regValue.Action = GpoSettingActionType.RemoveValue;
                                 policy.Actions.Add(regValue);
                             }
                         }
@@ -352,14 +352,14 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                         if (_policy.EnabledValue != null)
                         {
                             IGpoSettingAction regValue = ValueToAction(policy.Actions, _policy.Key, _policy.ValueName, _policy.EnabledValue);
-                            regValue.Action = GpoSettingActionType.Delete;
+                            regValue.Action = GpoSettingActionType.RemoveValue;
                             policy.Actions.Add(regValue);
                         }
 
                         if (_policy.ValueNameExists)
                         {
                             IGpoSettingAction regValue = policy.Actions.CreateNewAction();
-                            regValue.Action = GpoSettingActionType.Delete;
+                            regValue.Action = GpoSettingActionType.RemoveValue;
                             regValue.Key = _policy.Key;
                             regValue.ValueName = _policy.ValueName;
                             policy.Actions.Add(regValue);
@@ -387,23 +387,23 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
             ret.ValueName = valueName;
             switch (value.ValueType)
             {
-                case Value.Type.DWORD:
-                    ret.Action = GpoSettingActionType.Create;
+                case Value.Type.DecimalValue:
+                    ret.Action = GpoSettingActionType.AddValue;
                     ret.ValueType = Microsoft.Win32.RegistryValueKind.DWord;
                     ret.ValueDataAsLong = value.AsDecimal;
                     break;
-                case Value.Type.QWORD:
-                    ret.Action = GpoSettingActionType.Create;
+                case Value.Type.LongDecimalValue:
+                    ret.Action = GpoSettingActionType.AddValue;
                     ret.ValueType = Microsoft.Win32.RegistryValueKind.QWord;
                     ret.ValueDataAsLong = value.AsDecimal;
                     break;
-                case Value.Type.String:
-                    ret.Action = GpoSettingActionType.Create;
+                case Value.Type.StringValue:
+                    ret.Action = GpoSettingActionType.AddValue;
                     ret.ValueType = Microsoft.Win32.RegistryValueKind.String;
                     ret.ValueDataAsString = value.AsString;
                     break;
-                case Value.Type.Delete:
-                    ret.Action = GpoSettingActionType.Delete;
+                case Value.Type.DeleteValue:
+                    ret.Action = GpoSettingActionType.RemoveValue;
                     break;
             }
             return ret;

@@ -81,8 +81,8 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 // ignore controls with user defined scripts
                 if (_presentation.Element.ClientExtension.Length > 0)
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.UserScriptsNotSupported))
-                        _ignoreReasons.Add(IgnoreReasons.UserScriptsNotSupported);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.ClientSideExtensionIsNotSupported))
+                        _ignoreReasons.Add(IgnoreReasons.ClientSideExtensionIsNotSupported);
 
                     return true;
                 }
@@ -91,8 +91,8 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                 string key = String.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                 if (!Model.Locations.IsGpoLocation(key))
                 {
-                    if (!_ignoreReasons.Contains(IgnoreReasons.NotGpoLocation))
-                        _ignoreReasons.Add(IgnoreReasons.NotGpoLocation);
+                    if (!_ignoreReasons.Contains(IgnoreReasons.UnsupportedRegistryLocation))
+                        _ignoreReasons.Add(IgnoreReasons.UnsupportedRegistryLocation);
 
                     return true;
                 }
@@ -161,7 +161,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
                     {
                         // Disabled and NotConfigured both delete the value instead of writing an
                         // empty string.
-                        action.Action = GpoSettingActionType.Delete;
+                        action.Action = GpoSettingActionType.RemoveValue;
                         action.Key = String.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                         action.ValueName = _presentation.Element.ValueName;
                     }
@@ -169,7 +169,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Controls
 
                 case PolicyState.Enabled:
                     {
-                        action.Action = GpoSettingActionType.Update;
+                        action.Action = GpoSettingActionType.AddValue;
                         action.Key = String.IsNullOrEmpty(_presentation.Element.Key) ? _policyKey : _presentation.Element.Key;
                         action.ValueName = _presentation.Element.ValueName;
                         // Expandable elements are stored as REG_EXPAND_SZ, so environment

@@ -76,15 +76,15 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
         /// </summary>
         private string ConstructToolTip(List<IgnoreReasons> unsupportedReasons)
         {
-            // Returns an empty string when every reason is None or the list is empty, which clears
+            // Returns an empty string when every reason is Unknown or the list is empty, which clears
             // the tooltip.
             string tooltip = "";
             bool first = true;
 
             foreach (IgnoreReasons item in unsupportedReasons)
             {
-                // None entries are skipped so they add no text and no stray separator.
-                if (item != IgnoreReasons.None)
+                // Unknown entries are skipped so they add no text and no stray separator.
+                if (item != IgnoreReasons.Unknown)
                 {
                     if (first)
                         first = false;
@@ -125,7 +125,7 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
             // afterwards so a freshly shown setting starts clean.
             _btnApply.Enabled = false;
 
-            IgnoreReasons reason = IgnoreReasons.None;
+            IgnoreReasons reason = IgnoreReasons.Unknown;
 
             // The reason from IsPolicySupported is added only once, because the policy control may
             // already have reported it. When support is missing or editing is disabled, OK stays

@@ -9,6 +9,7 @@ using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 using TreeNode = Dorbefen.FlexProfiles.AdmX.Model.TreeNode;
 using CheckedCategory = Dorbefen.FlexProfiles.AdmX.Data.CheckedCategory;
+using CheckedCategories = Dorbefen.FlexProfiles.AdmX.Data.CheckedCategories;
 
 namespace Dorbefen.FlexProfiles.AdmX.UI
 {

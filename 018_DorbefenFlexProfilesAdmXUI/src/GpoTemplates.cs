@@ -5,6 +5,7 @@ using Dorbefen.FlexProfiles.AdmX.Controls;
 using Dorbefen.FlexProfiles.AdmX.Data;
 using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
+using CheckedCategories = Dorbefen.FlexProfiles.AdmX.Controls.CheckedCategories;
 
 namespace Dorbefen.FlexProfiles.AdmX.UI
 {

@@ -301,7 +301,7 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
 
                                 // Sets the flag that the skip check above reads. "continue" leaves
                                 // the loop body here, so this template is not added.
-                                case Model.Templates.TemplateOverrideForm.FormResult.SkipAllWithOverrides:
+                                case Model.Templates.TemplateOverrideForm.FormResult.SkipAll:
                                     if (inUse) doAllOverwriteInUse = true; else doAllOverwrite = true;
                                     res.Skipped = true;
                                     continue;
@@ -309,7 +309,7 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
                                 // After cancelling, each remaining result is still visited but
                                 // only marked Cancelled at the top of the loop. Results handled
                                 // before the cancel keep their outcome.
-                                case Model.Templates.TemplateOverrideForm.FormResult.CancelAll:
+                                case Model.Templates.TemplateOverrideForm.FormResult.Cancel:
                                     res.Cancelled = cancelled = true;
                                     continue;
 
@@ -548,21 +548,21 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
 
                     if (admx.Policies.Count > 0)
                     {
-                        reasons.Add(IgnoreReasons.MissingCategory);
+                        reasons.Add(IgnoreReasons.NonReferencedCategoriesFound);
                     }
                     else
                     {
                         // mostly for templates with categories only in English or other unwanted languages
                         if (admx.Categories.Count > 0)
                         {
-                            reasons.Add(IgnoreReasons.MissingEnglishLanguage);
+                            reasons.Add(IgnoreReasons.ContentsDoNotContainCategoriesOrPolicies);
                         }
                     }
 
                     // Both counts zero means neither of the branches above added a reason, so this
                     // adds the only reason.
                     if ((0 == admx.Policies.Count) && (0 == admx.Categories.Count))
-                        reasons.Add(IgnoreReasons.NoPoliciesAndNorCategories);
+                        reasons.Add(IgnoreReasons.ContentsDoNotContainCategoriesOrPolicies);
 
                     unsupportedReasons[template.AdmX.RelativePath] = reasons;
                     continue;
@@ -573,11 +573,11 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
                 {
                     if (admx.Categories.Keys.Count == 0)
                     {
-                        reasons.Add(IgnoreReasons.NoPoliciesAndNorCategories);
+                        reasons.Add(IgnoreReasons.ContentsDoNotContainCategoriesOrPolicies);
                     }
                     else
                     {
-                        reasons.Add(IgnoreReasons.MissingEnglishLanguage);
+                        reasons.Add(IgnoreReasons.ContentsDoNotContainCategoriesOrPolicies);
                     }
                     unsupportedReasons[template.AdmX.RelativePath] = reasons;
 
@@ -614,7 +614,7 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
                         unsupportedTemplates.Add(template);
                     }
 
-                    unsupportedReasons[template.AdmX.RelativePath] = new List<IgnoreReasons>(new[] { IgnoreReasons.ConflictingNamespace });
+                    unsupportedReasons[template.AdmX.RelativePath] = new List<IgnoreReasons>(new[] { IgnoreReasons.NonUniqueTargetNamespace });
 
                     var names = string.Empty;
                     foreach (var t in templates)

@@ -72,14 +72,14 @@ namespace Dorbefen.FlexProfiles.AdmX.UI
         {
             foreach (Policy pol in admx.Policies)
             {
-                Model.IgnoreReasons reason = Model.IgnoreReasons.NotGivenSupportValueDefinition;
+                Model.IgnoreReasons reason = Model.IgnoreReasons.Unknown;
                 bool supported = Policy.IsPolicySupported(pol, ref reason);
 
                 bool correctLocation = Policy.AnyKeyInGpoLocation(pol);
                 // A wrong location replaces whatever support reason was found, so only one reason
                 // is recorded per policy.
                 if (correctLocation == false)
-                    reason = Model.IgnoreReasons.NotInGpoLocation;
+                    reason = Model.IgnoreReasons.UnsupportedRegistryLocation;
 
                 if (supported && correctLocation)
                     return false;

@@ -106,7 +106,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             this._element = policyElement as ElementText;
             if (this._element == null)

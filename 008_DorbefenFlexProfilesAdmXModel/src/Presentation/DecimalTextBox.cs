@@ -99,7 +99,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             // A text value is tried first; only when that cast fails is a decimal value tried, so
             // exactly one of Text and Decimal is non-null after a successful bind.

@@ -74,7 +74,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             // Only an ElementEnum is accepted; a mismatch nulls the field before throwing.
             this._element = policyElement as ElementEnum;

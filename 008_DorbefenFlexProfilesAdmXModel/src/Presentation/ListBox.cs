@@ -44,7 +44,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             // Anything other than an ElementList leaves the field null and throws, so a failed
             // bind also clears an earlier binding.

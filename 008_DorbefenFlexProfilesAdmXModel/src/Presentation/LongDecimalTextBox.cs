@@ -96,7 +96,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             // The text value wins over the long decimal value; whichever cast fails leaves its
             // field null, and both failing throws.

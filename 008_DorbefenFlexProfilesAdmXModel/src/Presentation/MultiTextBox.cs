@@ -41,7 +41,7 @@ namespace Dorbefen.FlexProfiles.AdmX.Model.Presentation
             return false;
         }
 
-        public override void SetPolicyElement(IElement policyElement)
+        public override void SetPolicyElement(Model.IElement policyElement)
         {
             // Only an ElementMultiText is accepted; anything else clears the field and throws.
             this._element = policyElement as ElementMultiText;

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers
 {
-    class DPIHelper
+    public class DPIHelper
     {
         private DPIHelper()
         {
