@@ -1,4 +1,3 @@
-using Dorbefen.FlexProfiles.ManagementConsole.DataModel;
 using Renvivan.DEM.Changelog;
 using System;
 using System.Windows.Forms;

@@ -1,10 +1,8 @@
 using System;
-using Dorbefen.Utilities;
 using System.Security.Principal;
 using Dorbefen.FlexProfiles.AdmX.Data;
 using Microsoft.Win32;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
-using Dorbefen.FlexProfiles.ManagementConsole.Interop;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions.Editors;
 using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.ManagementConsole.AgentConfigurationSettingDetails;

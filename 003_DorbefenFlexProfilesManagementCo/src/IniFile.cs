@@ -58,6 +58,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
         /// Reads every line of the file up front, so the file must already exist. Use the other
         /// constructor to build an instance from lines held in memory.
         /// </summary>
+        public IniFile(string iniFileName) :
+            this(iniFileName, null)
+        {
+        }
+
         public IniFile(string iniFileName, List<string> definedBinarySettings) :
             this(iniFileName, definedBinarySettings, File.ReadAllLines(iniFileName))
         {
@@ -494,6 +499,41 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
         public bool IsUserEnvAlwaysSupported { get; set; }
 
         /// <summary>
+        /// Saves without showing a message box: a failure is returned as the reason. Unless
+        /// preventDeserialize is set, the saved file is read back into this instance.
+        /// </summary>
+        public bool Save(bool preventDeserialize, out string failureReason)
+        {
+            saveFailure = null;
+            reportSaveFailure = true;
+            try
+            {
+                bool saved = Save();
+                if (saved && !preventDeserialize)
+                {
+                    Process(File.ReadAllLines(FileName));
+                }
+                failureReason = saveFailure;
+                return saved;
+            }
+            finally
+            {
+                reportSaveFailure = false;
+            }
+        }
+
+        private bool reportSaveFailure;
+        private string saveFailure;
+
+        private void ShowSaveError(string message)
+        {
+            if (reportSaveFailure)
+                saveFailure = message;
+            else
+                MessageBox.Show(message, "Error saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
         /// Returns false after showing a message box when an interactive save fails. For downloaded
         /// templates it throws instead, because there is no user to show a dialog to. A failure in
         /// the flag file step does not change the true result.
@@ -524,7 +564,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 {
                     throw new Exception("Error handling attributes for existing file.", ex);
                 }
-                MessageBox.Show(string.Format("Error handling attributes for file '{0}':\n\n{1}", FileName, ex.Message), "Error saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ShowSaveError(string.Format("Error handling attributes for file '{0}':\n\n{1}", FileName, ex.Message));
                 return false;
             }
 
@@ -548,7 +588,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 {
                     throw new Exception("Error saving file.", ex);
                 }
-                MessageBox.Show(string.Format("Error saving file '{0}':\n\n{1}", FileName, ex.Message), "Error saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ShowSaveError(string.Format("Error saving file '{0}':\n\n{1}", FileName, ex.Message));
                 return false;
             }
 
@@ -567,7 +607,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                     {
                         throw new Exception("Error updating existing file.", ex);
                     }
-                    MessageBox.Show(string.Format("Error updating existing file '{0}':\n\n{1}", FileName, ex.Message), "Error saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    ShowSaveError(string.Format("Error updating existing file '{0}':\n\n{1}", FileName, ex.Message));
                     return false;
                 }
             }

@@ -10,20 +10,12 @@ using System.Security.Principal;
 using System.Text.RegularExpressions;
 using System.Xml;
 using ActiproSoftware.SyntaxEditor;
-using ActiproSoftware.Text.Parsing;
-using ActiproSoftware.Text.Parsing.Xml;
-using ActiproSoftware.Text.Implementation;
 using ComponentFactory.Krypton.Navigator;
 using ComponentFactory.Krypton.Toolkit;
 using Dorbefen.FlexProfiles.AdmX.UI;
 using Dorbefen.FlexProfiles.AdmX.Data;
-using Dorbefen.FlexProfiles.ManagementConsole.Access;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
-using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning.GroupChange;
-using Dorbefen.FlexProfiles.ManagementConsole.DesktopExperience;
-using Dorbefen.FlexProfiles.ManagementConsole.Tools;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
-using Dorbefen.FlexProfiles.ManagementConsole.Setup;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole
 {

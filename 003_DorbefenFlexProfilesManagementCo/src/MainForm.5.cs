@@ -7,7 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using Dorbefen.FlexProfiles.ManagementConsole.Editor;
 using Dorbefen.FlexProfiles.ManagementConsole.IniCreationWizard;
-using Dorbefen.FlexProfiles.ManagementConsole.Panes.InfoPane;
+using static Dorbefen.FlexProfiles.ManagementConsole.Panes.InfoPane;
 using Dorbefen.FlexProfiles.ManagementConsole.UEM;
 using ComponentFactory.Krypton.Ribbon;
 using ComponentFactory.Krypton.Toolkit;

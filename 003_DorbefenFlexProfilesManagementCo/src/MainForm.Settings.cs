@@ -13,9 +13,6 @@ using Dorbefen.FlexProfiles.ManagementConsole.DirectFlex;
 using Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
-using Dorbefen.FlexProfiles.ManagementConsole.WindowsCommonSettings;
-using Dorbefen.Shared;
-using Dorbefen.Shared.Configuration;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole
 {

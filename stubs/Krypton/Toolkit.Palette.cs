@@ -52,6 +52,7 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteRelativeAlign TextH { get; set; }
         public PaletteRelativeAlign ImageH { get; set; }
         public PaletteDrawBorders DrawBorders { get; set; }
+        public Padding Padding { get; set; }
         public Padding PageButtonSpecPadding { get; set; }
         public PaletteBackStyle BackStyle { get; set; }
     }

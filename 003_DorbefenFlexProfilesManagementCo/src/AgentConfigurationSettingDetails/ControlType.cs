@@ -1,7 +1,6 @@
 using System.Security.Principal;
 using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.AdmX.Controls;
-using Dorbefen.Utilities;
 using Microsoft.Win32;
 using System.Windows.Forms;
 

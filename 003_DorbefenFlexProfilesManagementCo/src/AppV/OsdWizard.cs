@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
-using Dorbefen.FlexProfiles.Data;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.AppV
 {

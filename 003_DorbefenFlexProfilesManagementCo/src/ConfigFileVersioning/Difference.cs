@@ -48,7 +48,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
 
     public class VersionComparerManager
     {
-        public static Dictionary<string, List<DifferenceDetails>> CompareConfigFileVersions(string rootPath, string configFile, int version1, int version2)
+        public static Dictionary<string, List<DifferenceDetails>> CompareConfigFileVersions(string rootPath, string configFile, int version1, int version2, BinarySettings.Manager binarySettingsManager = null)
         {
             string configVersioningPath = FileVersionHelper.GetVersioningPath(rootPath, configFile, false);
 
@@ -64,7 +64,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
             if (Path.GetExtension(configFile).Equals(".INI", StringComparison.OrdinalIgnoreCase))
             {
                 var comparerForPersonalization = new VersionComparerForPersonalization();
-                return comparerForPersonalization.CompareVersions(configVersioningPath, currentVersionInfo, previousVersionInfo);
+                return comparerForPersonalization.CompareVersions(configVersioningPath, currentVersionInfo, previousVersionInfo, binarySettingsManager);
             }
             else
             {

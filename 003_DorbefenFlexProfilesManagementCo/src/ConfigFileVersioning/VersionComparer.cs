@@ -1,10 +1,8 @@
 using ComponentFactory.Krypton.Toolkit;
-using Dorbefen.FlexProfiles.ManagementConsole.Wizards;
 using System;
 using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;
-using Dorbefen.FlexProfiles.ManagementConsole.Controls;
 using Dorbefen.FlexProfiles.AdmX.Controls;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning

@@ -139,9 +139,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
             }
 
             OutdatedSettingsStatus status1 =
-                Utilities.GetOutdatedSettingsStatus(iniFile1, binarySettingsManager.NeedUpgrade);
+                BinarySettings.Utilities.GetOutdatedSettingsStatus(iniFile1, binarySettingsManager.NeedUpgrade);
             OutdatedSettingsStatus status2 =
-                Utilities.GetOutdatedSettingsStatus(iniFile2, binarySettingsManager.NeedUpgrade);
+                BinarySettings.Utilities.GetOutdatedSettingsStatus(iniFile2, binarySettingsManager.NeedUpgrade);
 
             // None and NoBuiltInReference give no comparable state, so no difference is reported
             // when either version has one of them.

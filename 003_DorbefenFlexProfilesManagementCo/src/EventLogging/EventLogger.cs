@@ -10,6 +10,14 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.EventLogging
     {
         private const string EventLogSourceName = "Dorbefen Flex+";
 
+        /// <summary>
+        /// The categories that callers log under, as registered in EventLogMessages.
+        /// </summary>
+        internal static class EventId
+        {
+            internal const int DeletedFrameworkVersion = EventLogMessages.CATEGORY_VERSIONING;
+        }
+
         public static void Log(int categoryId, long eventId, EventLogEntryType eventType, params string[] values)
         {
             if (EventLog.SourceExists(EventLogSourceName))

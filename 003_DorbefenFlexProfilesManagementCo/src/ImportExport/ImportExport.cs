@@ -1,9 +1,5 @@
 using ComponentFactory.Krypton.Toolkit;
-using Dorbefen.FlexProfiles.AdmX.Model.Base;
 using Dorbefen.FlexProfiles.AdmX.UI;
-using Dorbefen.FlexProfiles.AdmX.UI.ADMsAndTemplates;
-using Dorbefen.FlexProfiles.AdmX.UI.Compliance;
-using Dorbefen.FlexProfiles.AdmX.UI.SchemeEditor;
 using Dorbefen.FlexProfiles.ManagementConsole.Properties;
 using Dorbefen.FlexProfiles.ManagementConsole.UEM;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;

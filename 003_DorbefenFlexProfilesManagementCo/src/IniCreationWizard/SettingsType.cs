@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Dorbefen.Windows.Forms;
-using Dorbefen.Utilities;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions.Editors;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.IniCreationWizard

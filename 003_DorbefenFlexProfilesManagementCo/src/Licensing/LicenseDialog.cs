@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Dorbefen.FlexProfiles.AdmX.Diagnostics;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 using System.IO;
 

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Xml.XPath;
-using static Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;
+using Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.Licensing
 {

@@ -26,7 +26,7 @@ namespace RtfDifference
             // Default tokenizer does not capture our full command options as one word.
             // "--delete requires --comment" is handled as "--delete requires --comment"
             // This makes sure options like "--exclude" are handled as "--exclude"
-            var runtimeChunker = new DelimiterChunker(' ', '\t', '.', '(', ')', '{', '}', ',', '!', '?', ';', '\\');
+            var runtimeChunker = new DelimiterChunker(new[] { ' ', '\t', '.', '(', ')', '{', '}', ',', '!', '?', ';', '\\' });
             // The two boolean arguments are DiffPlex options for whitespace and case handling; the
             // custom chunker is used for sub-line pieces.
             var diff = SideBySideDiffBuilder.Diff(Differ.Instance, oldContent, newContent, true, false, null, runtimeChunker);

@@ -1,9 +1,6 @@
 using ComponentFactory.Krypton.Toolkit;
 using Dorbefen.FlexProfiles.AdmX.UI;
-using Dorbefen.FlexProfiles.ManagementConsole.Core;
-using Dorbefen.FlexProfiles.ManagementConsole.Settings.AdminTemplates;
 using Dorbefen.FlexProfiles.ManagementConsole.UEM;
-using Dorbefen.FlexProfiles.ManagementConsole.Util;
 using Renvivan.DEM.Changelog;
 using Renvivan.DEM.TemplateDownload;
 using System;
@@ -15,7 +12,7 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using System.Xml;
-using static Dorbefen.FlexProfiles.ManagementConsole.AgentConfigurationSettingDetails;
+using Dorbefen.FlexProfiles.ManagementConsole.AgentConfigurationSettingDetails;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using Dorbefen.FlexProfiles.ManagementConsole.Panes.InfoPane;
+using static Dorbefen.FlexProfiles.ManagementConsole.Panes.InfoPane;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 

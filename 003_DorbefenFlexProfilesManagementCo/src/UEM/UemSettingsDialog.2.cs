@@ -7,10 +7,7 @@ using System.Xml;
 using ComponentFactory.Krypton.Toolkit;
 using ComponentFactory.Krypton.Navigator;
 using Dorbefen.FlexProfiles.AdmX.Model;
-using DEM.Console.Main;
-using DEM.Console.AdmX.Utility;
 using Dorbefen.FlexProfiles.AdmX.UI;
-using Dorbefen.FlexProfiles.ManagementConsole.VersionControl;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 

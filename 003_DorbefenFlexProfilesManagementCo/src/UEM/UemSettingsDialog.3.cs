@@ -1,10 +1,7 @@
 using ComponentFactory.Krypton.Toolkit;
 using Dorbefen.FlexProfiles.AdmX.Data;
-using Dorbefen.FlexProfiles.AdmX.UI.Events;
-using Dorbefen.FlexProfiles.AdmX.UI.Models;
 using Dorbefen.FlexProfiles.ManagementConsole.AppV;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
-using Dorbefen.FlexProfiles.ManagementConsole.FlexConfigStorageManagement;
 using Dorbefen.FlexProfiles.ManagementConsole.NetworkResourceBrowsing;
 using Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;

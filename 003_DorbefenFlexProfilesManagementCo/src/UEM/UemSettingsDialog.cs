@@ -1,11 +1,9 @@
 using ActiproSoftware.SyntaxEditor;
 using ComponentFactory.Krypton.Navigator;
 using ComponentFactory.Krypton.Toolkit;
-using Dorbefen.FlexProfiles.ManagementConsole.AssignDialogs;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
 using Dorbefen.FlexProfiles.ManagementConsole.Properties;
-using Dorbefen.FlexProfiles.ManagementConsole.UEM.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 using Newtonsoft.Json;
 using Renvivan.DEM.Changelog;

@@ -24,7 +24,7 @@ namespace ApplicationProfiler
             AnalyzedApplication app = new AnalyzedApplication();
             string exe = "";
             string args = "";
-            Paths.SplitPath(pathToExePossiblyWithArguments, out exe, out args);
+            Paths.SplitPath(pathToExePossiblyWithArguments, ref exe, ref args);
             app.PathToExecutable = exe;
             app.WorkingDirectory = Path.GetDirectoryName(exe);
             app.CommandLineArguments = args;
@@ -39,9 +39,9 @@ namespace ApplicationProfiler
             string arguments = "";
             bool success = EnvironmentInformation.ResolveLinkFile(
                 pathToLnkFile,
-                out targetExe,
-                out workingDir,
-                out arguments);
+                ref targetExe,
+                ref workingDir,
+                ref arguments);
             if (!success)
             {
                 // Returns null when the shortcut cannot be resolved, so callers must check.

@@ -175,8 +175,8 @@ namespace ApplicationProfiler.Console
                 _settings.RecentApps.MakeRecent(document.RootApplication.PathToExecutable, document.RootApplication.CommandLineArguments);
             }
 
-            // Normal returns to Form1 at preparation. SemiAutomated writes the deliverables and
-            // then shows Form1 at the finished step. Automated writes them and exits.
+            // Normal returns to Form1 at the finished step. SemiAutomated writes the deliverables and
+            // then shows Form1 at the semi-automated finished step. Automated writes them and exits.
             AnalysisType anaylsisType = DetermineAnalysisType(_arguments);
             switch (anaylsisType)
             {
@@ -186,7 +186,7 @@ namespace ApplicationProfiler.Console
                     {
                         CreateFlexDeliverables();
                     }
-                    Form1 form1 = new Form1(_depot, _settings, _arguments, DetermineAnalysisType(_arguments) == AnalysisType.SemiAutomated ? Step.AfterAnalysisFinished : Step.PrepareForAnalysis);
+                    Form1 form1 = new Form1(_depot, _settings, _arguments, DetermineAnalysisType(_arguments) == AnalysisType.SemiAutomated ? Step.AfterSemiAutomatedAnalysisFinished : Step.AfterAnalysisFinished);
                     form1.AnalysisStarted += NormalForm_AnalysisStarted;
                     form1.EndApplication += EndApplication;
                     _currentForm = form1;
@@ -230,7 +230,7 @@ namespace ApplicationProfiler.Console
                 options.Process.AnalyzedProcessIsAppV5_Name = document.RootApplication.AppV_5_Name;
             }
 
-            View view  = document.ConstructView(options);
+            Model.View view  = document.ConstructView(options);
             flexConfigFile = view.FlexConfigFile_Ini;
             flexConfigFile_Meta = view.FlexConfigFile_Meta;
 

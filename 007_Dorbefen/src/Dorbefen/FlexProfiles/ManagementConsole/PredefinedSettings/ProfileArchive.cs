@@ -191,7 +191,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
             {
                 if (profileArchiveFile != null)
                 {
-                    if (new FlexZip().UnZip(tempFolder, profileArchiveFile, Path.GetTempFileName()))
+                    if (FlexZip.UnZip(tempFolder, profileArchiveFile, Path.GetTempFileName()))
                         return true;
                 }
                 else
@@ -298,7 +298,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
             string profileArchive = Path.GetTempFileName();
            
             // The zip goes to a temp file, and the target is replaced only after zipping succeeds.
-            if (new FlexZip().Zip(tempFolder, profileArchive, Path.GetTempFileName(), true))
+            if (FlexZip.Zip(tempFolder, profileArchive, Path.GetTempFileName(), true))
             {
                 try
                 {

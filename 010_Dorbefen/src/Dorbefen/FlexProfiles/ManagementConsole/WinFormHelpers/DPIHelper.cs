@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// The singleton reads the command line once. /NoScale or -NoScale, in any case, turns automatic
 /// scaling off for every form initialized afterwards.
 /// </summary>
-public class DPIHelper
+internal class DPIHelper
 {
     // we could derive DPI aware controls and do all this automatically, but the designer has problems with those :-(). 
 
