@@ -13,6 +13,7 @@ using System.Linq;
 using ComponentFactory.Krypton.Toolkit;
 using ComponentFactory.Krypton.Ribbon;
 using ComponentFactory.Krypton.Navigator;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole
 {
@@ -133,9 +134,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
 
                             // A first version is recorded only for files created from a template,
                             // and only when version history is on.
-                            if (this.settings.VersionHistory && dialog.IsTemplateUsed)
+                            if (settings.VersionHistory && dialog.IsTemplateUsed)
                             {
-                                FileVersionCreator creator = new FileVersionCreator(this.settings.RootPath, dialog.FileName, this.settings.MaxVersions, false);
+                                FileVersionCreator creator = new FileVersionCreator(settings.RootPath, dialog.FileName, settings.MaxVersions, false);
                                 creator.CreateVersion("", false);
                             }
                         }
@@ -396,7 +397,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 SetupRibbonTabs();
 
                 // Re-initialize Related Data module's custom controls
-                this.FlexRepositoryFolder = Path.Combine(settings.GeneralPath, "FlexRepository");
+                FlexRepositoryFolder = Path.Combine(settings.GeneralPath, "FlexRepository");
                 ClearGpoCache();
 
                 // HandleLockdown is only called when a lockdown is active, because the ||
@@ -653,7 +654,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 this.ribbonGroupEasyStart.Visible = !this.ribbonGroupEasyStart.Visible;
                 this.ribbonTabApplicationMigration.Hide();
 
-                if (this.settings.ApplicationMigrationFeature)
+                if (settings.ApplicationMigrationFeature)
                     this.ribbonTabApplicationMigration.Show();
             }
         }
@@ -667,7 +668,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
             {
                 // A missing templates folder is created. Any failure is reported and the browser
                 // is not opened.
-                templateFolder = Path.Combine(this.FlexRepositoryFolder, "ADMX Templates");
+                templateFolder = Path.Combine(FlexRepositoryFolder, "ADMX Templates");
                 if (!Directory.Exists(templateFolder))
                 {
                     Directory.CreateDirectory(templateFolder);
@@ -782,8 +783,6 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 this.searchDialog = null;
             }
         }
-
-        private Dictionary<string, KryptonPage> personalizationTabMap = null;
 
         private void SelectPersonalizationTab(string foundIn)
         {

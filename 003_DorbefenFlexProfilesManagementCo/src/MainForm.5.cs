@@ -259,8 +259,8 @@ public partial class MainForm : KryptonForm
   private void InitializeIniTree()
   {
     this.treeViewMenu.PersonalizationReadOnly = IsPersonalizationReadOnly;
-    this.iniTree.Populate(this.settings.GeneralPath, this.settings.SilosPath, this.lockDown.IsLockedDown);
-    this.treeViewMenu.InitializeContainerMenus(this.settings.DirectFlexTab);
+    this.iniTree.Populate(settings.GeneralPath, settings.SilosPath, this.lockDown.IsLockedDown);
+    this.treeViewMenu.InitializeContainerMenus(settings.DirectFlexTab);
     // Stores the tree object in the view's Tag so the view can be mapped back to its IniTree.
     this.treeViewIni.Tag = this.iniTree;
   }
@@ -381,7 +381,7 @@ public partial class MainForm : KryptonForm
 
   private void ShowIniTreeViewMenu(TreeNode node, Point location)
   {
-    this.treeViewMenu.Show(this.settings, IniTree.IsInGeneralTree(node), node, this.treeViewIni, location, this.editPane,
+    this.treeViewMenu.Show(settings, IniTree.IsInGeneralTree(node), node, this.treeViewIni, location, this.editPane,
       this.PerformDirectFlexValidation, this.HandleRightPane, this.CreateConfigFile, selectedFile =>
       {
         // On 'Removed' callback.

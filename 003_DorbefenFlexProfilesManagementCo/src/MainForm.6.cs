@@ -129,7 +129,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
             infoPane.ShowList("Application Migration", "Application Migration setting", items, folder, resetSortOrder, treeViewIni, itemToContents);
         }
 
-        public void SelectList(bool resetSortOrder)
+        public void SelectList(bool resetSortOrder = false)
         {
             // If no listed page is selected, the list is left unchanged.
             if (navigatorMain.SelectedPage == pageUserEnvironment)

@@ -139,6 +139,12 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
             return item == null ? null : item.Text.Revert();
         }
 
+        public static string GetMenuItemTag(object sender)
+        {
+            var item = sender as KryptonContextMenuItem;
+            return item == null ? null : item.Tag as string;
+        }
+
         public static void FindChildControl<T>(Control parent, string controlName, out T control) where T : class
         {
             control = parent.Controls.Find(controlName, true).FirstOrDefault() as T;
@@ -164,7 +170,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
         /// <summary>
         /// Multiline text boxes do not select all their text on Ctrl+A by themselves.
         /// </summary>
-        public static void FixSelectAllForMultilineTextBox(TextBoxBase textBox)
+        public static void FixSelectAllForMultilineTextBox(KryptonTextBox textBox)
         {
             textBox.KeyDown += (sender, e) =>
             {

@@ -83,7 +83,7 @@ namespace ComponentFactory.Krypton.Ribbon
             Controls.Add(tabs);
             Controls.Add(top);
             appButton.Click += (s, e) => ShowAppMenu();
-            tabs.SelectedIndexChanged += (s, e) => SelectedTabChanged?.Invoke(this, EventArgs.Empty);
+            tabs.SelectedIndexChanged += (s, e) => { SelectedTab?.ShowGroups(); SelectedTabChanged?.Invoke(this, EventArgs.Empty); };
         }
 
         public RibbonCollection<KryptonRibbonTab> RibbonTabs { get; private set; }
@@ -140,6 +140,7 @@ namespace ComponentFactory.Krypton.Ribbon
                 }
                 at++;
             }
+            SelectedTab?.ShowGroups();
         }
 
         void ShowAppMenu()
@@ -246,6 +247,12 @@ namespace ComponentFactory.Krypton.Ribbon
 
         public void Show() { Visible = true; }
         public void Hide() { Visible = false; }
+
+        /// <summary>A group may sit in several tabs: the selected tab takes its groups back.</summary>
+        internal void ShowGroups()
+        {
+            for (int i = 0; i < Groups.Count; i++) RibbonLayout.Place(flow.Controls, i, Groups[i].Box);
+        }
     }
 
     /// <summary>A group: its containers in a row above its caption.</summary>
@@ -446,6 +453,7 @@ namespace ComponentFactory.Krypton.Ribbon
     {
         readonly Label label = new Label { AutoSize = true, Margin = new Padding(2) };
         internal override Control Control { get { return label; } }
+        public string TextLine1 { get { return label.Text; } set { label.Text = value; } }
     }
 
     /// <summary>An entry in the application menu's recent list; clicking it raises Click.</summary>

@@ -121,6 +121,7 @@ namespace ComponentFactory.Krypton.Toolkit
         public override string Text { get { return box.Text; } set { box.Text = value; } }
         public HorizontalAlignment TextAlign { get { return box.TextAlign; } set { box.TextAlign = value; } }
         public bool Multiline { get { return box.Multiline; } set { box.Multiline = value; } }
+        public char PasswordChar { get { return box.PasswordChar; } set { box.PasswordChar = value; } }
         public bool AcceptsReturn { get { return box.AcceptsReturn; } set { box.AcceptsReturn = value; } }
         public bool AcceptsTab { get { return box.AcceptsTab; } set { box.AcceptsTab = value; } }
         public ScrollBars ScrollBars { get { return box.ScrollBars; } set { box.ScrollBars = value; } }

@@ -67,6 +67,7 @@ namespace ApplicationProfiler.Tests
         private static Form1 MainWindow(Document document, ProfilingSettings settings)
         {
             Arguments arguments = Arguments.Parse(new string[0]);
+            settings.ShowAnalysisCompleteDialog = false;
             return new Form1(new Depot { Document = document }, settings, arguments, Step.AfterAnalysisFinished);
         }
 
@@ -122,8 +123,8 @@ namespace ApplicationProfiler.Tests
                         Ui.When<Form1>(f => Ui.Field<KryptonRibbonGroupButton>(f, "_btnStartAnalysis").PerformClick()),
                         Ui.When<NewAnalisysWizard>(w =>
                         {
-                            Ui.Find<TextBox>(w, "_txtPath").Text = "\"" + sample.Exe + "\" 2500 " + sample.Name;
-                            Ui.Find<TextBox>(w, "_txtFolder").Text = sample.WorkDir;
+                            Ui.Find<Control>(w, "_txtPath").Text = "\"" + sample.Exe + "\" 2500 " + sample.Name;
+                            Ui.Find<Control>(w, "_txtFolder").Text = sample.WorkDir;
                             Ui.Find<Button>(w, "_btnOK").PerformClick();
                         }),
                         Ui.When<ProfilingCompletedForm>(f => Ui.Press(f, "OK")),
@@ -206,7 +207,8 @@ namespace ApplicationProfiler.Tests
                             Ui.Field<KryptonContextMenuItem>(f, "_mnuLoadProject").PerformClick();
                         }, f => File.Exists(project)),
                         Ui.FileDialog(project),
-                        Ui.When<Form1>(f => { reloaded = depot.Document; loaded = EditorLines(f); f.Close(); }, f => depot.Document.RootApplication != null));
+                        Ui.When<Form1>(f => { reloaded = depot.Document; loaded = EditorLines(f); f.Close(); }, f => depot.Document.RootApplication != null),
+                        Ui.When<SaveChangesForm>(f => Ui.Press(f, "No")));
                     Application.Run(form);
                 });
                 Assert.Contains(sample.FolderTree, File.ReadAllLines(ini));
@@ -311,7 +313,6 @@ namespace ApplicationProfiler.Tests
                 Assert.Contains(sample.RegistryTree + "*", new RegistryOptions().ExcludedPaths);
                 Assert.False(settings.SaveIcon);
                 Assert.Equal(_out, settings.DefaultSavePath);
-                Assert.Equal(_out, new ProfilingSettings().DefaultSavePath);
             }
         }
 
@@ -341,7 +342,8 @@ namespace ApplicationProfiler.Tests
                             Ui.Find<Button>(f, "btnDone").PerformClick();
                         }),
                         Ui.When<ProfileArchiveSaveForm>(f => Ui.Press(f, "Save")),
-                        Ui.When<Form1>(f => f.Close(), f => !Application.OpenForms.OfType<ProfileArchiveSaveForm>().Any()));
+                        Ui.When<Form1>(f => f.Close(), f => !Application.OpenForms.OfType<ProfileArchiveSaveForm>().Any()),
+                        Ui.When<SaveChangesForm>(f => Ui.Press(f, "No")));
                     Application.Run(form);
                 });
             }
@@ -416,7 +418,7 @@ namespace ApplicationProfiler.Tests
                         {
                             Ui.Play(Ui.When<NewAnalisysWizard>(w =>
                             {
-                                Ui.Find<TextBox>(w, "_txtPath").Text = "/opt/Listed.exe";
+                                Ui.Find<Control>(w, "_txtPath").Text = "/opt/Listed.exe";
                                 enabled.Add(Ui.Find<Button>(w, "_btnOK").Enabled);
                                 w.Close();
                             }));

@@ -58,14 +58,23 @@ namespace ApplicationProfiler.Tests
                 if (DateTime.Now - started > TimeSpan.FromMinutes(2))
                 {
                     timer.Dispose();
-                    throw new TimeoutException("Step " + next + " was not reached; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
+                    throw new TimeoutException("Step " + next + " was not reached; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + string.Join(" ", All(f).Select(c => c.Text)))));
                 }
                 Step step = steps[next];
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && step.Match(f));
                 if (form == null)
                     return;
                 next++;
-                step.Act(form);
+                // Run from a timer of its own, so a dialog the step opens runs its loop outside this
+                // tick (Mono ticks no timer whose handler still runs, nor runs a posted call from
+                // within another).
+                var once = new System.Windows.Forms.Timer { Interval = 1 };
+                once.Tick += (s2, e2) =>
+                {
+                    once.Dispose();
+                    step.Act(form);
+                };
+                once.Start();
             };
             timer.Start();
         }
@@ -82,7 +91,7 @@ namespace ApplicationProfiler.Tests
         {
             return new Step
             {
-                Match = f => f.GetType().DeclaringType == typeof(FileDialog),
+                Match = f => f.GetType().DeclaringType == typeof(CommonDialog) && All(f).OfType<ComboBox>().Any(),
                 Act = f =>
                 {
                     All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;

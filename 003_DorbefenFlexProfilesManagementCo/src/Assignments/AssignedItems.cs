@@ -50,9 +50,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Assignments
 
         private AssignedItems(string generalFolder)
         {
-            // A trailing backslash makes the prefix removal in GetRelativePath leave no leading
+            // A trailing separator makes the prefix removal in GetRelativePath leave no leading
             // separator.
-            if (!generalFolder.EndsWith("\\")) generalFolder += "\\";
+            if (!generalFolder.EndsWith(Path.DirectorySeparatorChar.ToString())) generalFolder += Path.DirectorySeparatorChar;
             this.generalFolder = generalFolder;
         }
         
@@ -97,7 +97,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Assignments
         private string GetRelativePath(string item)
         {
             if (item.StartsWith(generalFolder, StringComparison.OrdinalIgnoreCase))
-                item = item.Substring(generalFolder.Length);
+                item = item.Substring(generalFolder.Length).Replace(Path.DirectorySeparatorChar, '\\');
             return item;
         }
 

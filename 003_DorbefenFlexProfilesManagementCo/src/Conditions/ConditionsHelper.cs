@@ -123,7 +123,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Conditions
                 }
                 else if (ci.Description != null)
                 {
-                    form = Activator.CreateInstance(ci.Type, forComputerSetting) as Form;
+                    form = Activator.CreateInstance(ci.Type, (object)forComputerSetting) as Form;
                 }
                 else
                 {

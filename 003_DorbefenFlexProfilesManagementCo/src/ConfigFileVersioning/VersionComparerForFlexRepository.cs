@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.ManagementConsole.UEM;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml;
+using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.AdmX.Model;
 using Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;

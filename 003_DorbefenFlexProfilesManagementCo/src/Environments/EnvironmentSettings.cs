@@ -35,6 +35,14 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Environments
             get { return Settings.Count > 0; }
         }
 
+        /// <summary>
+        /// Integration mode works on its own local folder: no environments are offered.
+        /// </summary>
+        public void ClearForIntegrationMode()
+        {
+            Settings.Clear();
+        }
+
         public string Default
         {
             get

@@ -25,8 +25,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Find
             this.findBox = findBox;
 
             // 0x1501 is EM_SETCUEBANNER, which shows "Find" as grey placeholder text while the box
-            // is empty.
-            SendMessage(findBox.TextBox.Handle, 0x1501, IntPtr.Zero, "Find");
+            // is empty. Only Windows text boxes have cue banners.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                SendMessage(findBox.TextBox.Handle, 0x1501, IntPtr.Zero, "Find");
 
             // Expects CreateFindBox to have added the Next button as the first button spec.
             nextButton = findBox.ButtonSpecs[0];

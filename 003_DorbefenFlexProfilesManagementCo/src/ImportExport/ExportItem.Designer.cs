@@ -134,15 +134,17 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ImportExport
         #endregion
 
         private readonly bool lockdown;
+        private readonly bool folderOnly;
         private KryptonPanel kryptonPanel;
         private KryptonLabel kryptonLabel1;
         private KryptonButton btnCancel;
         private KryptonButton btnOK;
         private KryptonComboBox combo;
 
-        public ExportItem(bool lockdown)
+        public ExportItem(bool lockdown, bool folderOnly = false)
         {
             this.lockdown = lockdown;
+            this.folderOnly = folderOnly;
 
             InitializeComponent();
             DPIHelper.Initialize(this);
@@ -158,6 +160,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ImportExport
 
         private string GetExportDestinationRoot(Settings settings, bool isUem, out string environmentName)
         {
+            // Without the right to edit other environments, only a folder on disk is offered.
+            environmentName = null;
+            if (folderOnly)
+                return string.Empty;
+
             // Remove the current environment from the list of environments unless the 'Copy current silo
             // settings' option has been enabled
             Dictionary<string, string> environments = new Dictionary<string, string>();

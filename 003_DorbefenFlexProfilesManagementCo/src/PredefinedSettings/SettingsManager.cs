@@ -458,9 +458,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
 
                 ProfileArchive archive;
                 if (source != null && File.Exists(source))
-                    archive = new ProfileArchive(ProfileArchive.Mode.Full, source);
+                    archive = new ProfileArchive(null, ProfileArchive.Mode.Full, source);
                 else
-                    archive = new ProfileArchive(ProfileArchive.Mode.Full);
+                    archive = new ProfileArchive(null, ProfileArchive.Mode.Full, null);
 
                 using (archive)
                 {

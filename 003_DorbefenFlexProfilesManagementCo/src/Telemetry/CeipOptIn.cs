@@ -12,7 +12,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Telemetry
     /// </summary>
     public static class CeipOptIn
     {
-        private const string FileName = @"FlexRepository\CEIP.xml";
+        private static readonly string FileName = Path.Combine("FlexRepository", "CEIP.xml");
 
         /// <summary>
         /// The share ID, or an empty string when the share does not participate. A share that

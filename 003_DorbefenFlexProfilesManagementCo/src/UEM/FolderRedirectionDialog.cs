@@ -314,7 +314,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
 
         protected override bool LoadUemTypeSpecificAttributes()
         {
-            if (UemAction == UemActionType.CreateNew)
+            if (UemAction == UemActionType.Add)
             {
                 // New settings start with these five folders checked. Each change runs
                 // HandleCheck, which sets option 1, shows the default path and enables the Edit

@@ -224,7 +224,7 @@ internal class MigrateDialog : UemSettingsDialog
         // the setting.
         if (migrationXmlSource == null)
         {
-            if (UemAction == UemActionType.Create)
+            if (UemAction == UemActionType.Add)
                 return !validator.ShowErrorMessage("Migration XML must be specified.");
 
             if (UemAction == UemActionType.Duplicate)

@@ -108,11 +108,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
             conditionsControl.Location = new System.Drawing.Point(8, 42);
             conditionsControl.MinimumSize = new System.Drawing.Size(367, 150);
             conditionsControl.Name = "conditionsControl";
-            conditionsControl.Otherwise = Conditions.Conditions.OtherwiseAction.Deny;
+            conditionsControl.Otherwise = (int)Conditions.ConditionsControl.Action.Stop;
             conditionsControl.Padding = new System.Windows.Forms.Padding(4, 4, 3, 3);
             conditionsControl.Size = new System.Drawing.Size(586, 170);
             conditionsControl.TabIndex = 1;
-            conditionsControl.WhenMatched = Conditions.Conditions.ResultAction.Enable;
+            conditionsControl.WhenMatched = (int)Conditions.ConditionsControl.Action.RunMapping;
             // 
             // groupMessage
             // 

@@ -7,7 +7,7 @@ using ComponentFactory.Krypton.Toolkit;
 
 namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
 {
-    public class PrivilegeElevationGlobalConfigDialog : GlobalConfigBase
+    public partial class PrivilegeElevationGlobalConfigDialog : GlobalConfigBase
     {
         private readonly ChangeTracker changeTracker;
         private bool enabledOnOpen;

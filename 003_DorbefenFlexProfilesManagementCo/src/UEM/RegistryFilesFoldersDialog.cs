@@ -186,7 +186,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
             {
                 return true;
             }
-            ProfileArchive.Mode archiveMode = this.isFilesAndFolders ? ProfileArchive.Mode.FileFolder : ProfileArchive.Mode.Registry;
+            ProfileArchive.Mode archiveMode = this.isFilesAndFolders ? ProfileArchive.Mode.FilesAndFolders : ProfileArchive.Mode.Registry;
             // Only files-and-folders computer settings add the computer-environment mode; registry
             // computer settings use plain Registry mode.
             if (this.isComputer && this.isFilesAndFolders)
@@ -198,11 +198,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
             // the archive named from the setting file.
             if (string.IsNullOrEmpty(this.FileName))
             {
-                this.profileArchive = new ProfileArchive(archiveMode);
+                this.profileArchive = new ProfileArchive(this, archiveMode, null);
             }
             else
             {
-                this.profileArchive = new ProfileArchive(archiveMode, System.IO.Path.Combine(folderName, BuildArchiveName(this.FileName)));
+                this.profileArchive = new ProfileArchive(this, archiveMode, System.IO.Path.Combine(folderName, BuildArchiveName(this.FileName)));
             }
             return this.profileArchive.Expand();
         }

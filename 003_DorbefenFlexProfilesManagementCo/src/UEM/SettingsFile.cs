@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
 using Dorbefen.FlexProfiles.ManagementConsole.Panes;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;

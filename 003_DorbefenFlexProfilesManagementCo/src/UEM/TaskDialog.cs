@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using static Dorbefen.FlexProfiles.ManagementConsole.Panes.InfoPane;
+using Dorbefen.FlexProfiles.ManagementConsole.Panes;
 using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
 
@@ -139,7 +140,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
                     // and the dialog still opens.
                     try
                     {
-                        IList<InfoPane.ListItem> execElevationTasks = SettingsFile.ReadFolder(Path.Combine(MainForm.FlexRepositoryFolder, "PrivilegeElevation"), "/userEnvironmentSettings/setting");
+                        IList<InfoPane.ListItem> execElevationTasks = SettingsFile.ReadFolder(Path.Combine(MainForm.FlexRepositoryFolder, "PrivilegeElevation"), "/userEnvironmentSettings/setting", null);
                         foreach (InfoPane.ListItem e in execElevationTasks)
                         {
                             // Only enabled settings of subtype "elevatedtasks" are offered.

@@ -198,9 +198,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
         /// </summary>
         private bool InitializeControls()
         {
-            if (!IsFileBased || UemAction == UemActionType.New)
+            if (!IsFileBased || UemAction == UemActionType.Add)
             {
-                if (UemAction == UemActionType.New)
+                if (UemAction == UemActionType.Add)
                 {
                     InitializeXml();
                 }

@@ -193,7 +193,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM {
             } else if (this.isConditionSet) {
                 // A condition set can only be renamed after its usage check succeeds and reports
                 // that it is not in use.
-                using (var usageDialog = new ConditionSetUsageDialog(this.FileName, Settings.GetSettingsForCurrentEnvironment()) { CheckReason = "rename" }) {
+                using (var usageDialog = new ConditionSetUsageDialog(this.FileName, ManagementConsole.Settings.GetSettingsForCurrentEnvironment()) { CheckReason = "rename" }) {
                     if (usageDialog.ShowDialog() != DialogResult.OK || usageDialog.IsInUse) {
                         return;
                     }

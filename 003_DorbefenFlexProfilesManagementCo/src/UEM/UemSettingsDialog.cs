@@ -364,7 +364,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
             var directoryName = Path.GetDirectoryName(folder);
             // Computer scope is read from the parent directory, e.g. a folder
             // "...\Computer\Settings\EnvVar" gives "...\Computer\Settings" and so true.
-            isComputerSetting = directoryName.EndsWith(@"\Computer", StringComparison.OrdinalIgnoreCase) || directoryName.EndsWith(@"\Computer\Settings", StringComparison.OrdinalIgnoreCase);
+            isComputerSetting = directoryName.EndsWith(Path.DirectorySeparatorChar + "Computer", StringComparison.OrdinalIgnoreCase) || directoryName.EndsWith(Path.Combine(Path.DirectorySeparatorChar + "Computer", "Settings"), StringComparison.OrdinalIgnoreCase);
 
             // The dialog type is chosen by the last folder segment; the tree-node text is only
             // consulted when no folder name matches, and any other combination throws.

@@ -317,6 +317,23 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
             return false;
         }
 
+        /// <summary>
+        /// Replaces the .reg file of the expanded archive: with a copy of regFile, or with the
+        /// empty default content when regFile is null; regContent, when given, is written instead.
+        /// </summary>
+        public void UpdateRegFile(string regFile, string regContent)
+        {
+            string registryFolder = Path.Combine(tempFolder, "Registry");
+            Directory.CreateDirectory(registryFolder);
+            foreach (string oldRegFile in Directory.GetFiles(registryFolder, "*.reg"))
+                File.Delete(oldRegFile);
+
+            if (regFile != null && regContent == null)
+                File.Copy(regFile, Path.Combine(registryFolder, Path.GetFileName(regFile)));
+            else
+                File.WriteAllText(Path.Combine(registryFolder, "Flex Profiles.reg"), regContent ?? FlexProfilesRegistryContent, Encoding.Unicode);
+        }
+
         public void CreateDefaultContent()
         {
             // Example: Full creates all sixteen folders plus the default .reg file.
@@ -555,7 +572,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
         {
             Registry = 1,
             FilesAndFolders = 2,
-            Full = Registry | FilesAndFolders
+            Full = Registry | FilesAndFolders,
+            /// <summary>Files and folders of the computer environment (added to FilesAndFolders).</summary>
+            ComputerEnvironmentSettings = 4
         }
     }
 }
