@@ -261,7 +261,8 @@ namespace ApplicationProfiler.Tests
                 Document document = Recorded(sample,
                     string.Format("<Registry HKey=\"1\" Path=\"{0}\\sub\\deeper\" Value=\"Size\"/>", sample.RegistryTree),
                     string.Format("<File NativePath=\"x\" Win32Path=\"{0}\"/>", SecurityElement.Escape(Path.Combine(sample.Folder, "Cache", "c.bin"))),
-                    string.Format("<File NativePath=\"x\" Win32Path=\"{0}\"/>", SecurityElement.Escape(sample.LocalFile)));
+                    string.Format("<File NativePath=\"x\" Win32Path=\"{0}\"/>", SecurityElement.Escape(sample.LocalFile)),
+                    string.Format(@"<Registry HKey=""1"" Path=""HKCU\Software\Microsoft\AppV\Client\Packages\P1\REGISTRY\USER\S-1\Software\{0}AppV"" Value=""V""/>", sample.Name));
                 Ui.Run(() =>
                 {
                     Form1 form = MainWindow(document, settings);
@@ -277,6 +278,8 @@ namespace ApplicationProfiler.Tests
                             Ui.Toggle(Ui.Field<KryptonRibbonGroupCheckBox>(f, "_chkFileSystemFilterEnable"));
                             Ui.Toggle(Ui.Field<KryptonRibbonGroupCheckBox>(f, "_chkEnableUnsupportedFileAccess1"));
                             seen["filter and unsupported"] = EditorLines(f);
+                            Ui.Toggle(Ui.Field<KryptonRibbonGroupCheckBox>(f, "_chkSupportAppV"));
+                            seen["app-v"] = EditorLines(f);
                             Ui.Field<KryptonRibbonGroupButton>(f, "_btnRegistryExclusions").PerformClick();
                         }),
                         Ui.When<ExcludePathForm>(f =>
@@ -309,6 +312,8 @@ namespace ApplicationProfiler.Tests
                 Assert.Contains(sample.RegistryTree, seen["registry level 4"]);
                 Assert.Contains(sample.FolderTree + @"\Cache", seen["filter and unsupported"]);
                 Assert.Contains("# " + sample.LocalFile, seen["filter and unsupported"]);
+                Assert.DoesNotContain(@"HKCU\Software\" + sample.Name + "AppV", seen["start"]);
+                Assert.Contains(@"HKCU\Software\" + sample.Name + "AppV", seen["app-v"]);
                 Assert.DoesNotContain(sample.RegistryTree, seen["registry excluded"]);
                 Assert.Contains(sample.RegistryTree + "*", new RegistryOptions().ExcludedPaths);
                 Assert.False(settings.SaveIcon);

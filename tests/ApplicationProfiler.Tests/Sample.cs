@@ -11,7 +11,7 @@ namespace ApplicationProfiler.Tests
     /// The application the tests profile: "SampleApp.exe &lt;ms&gt; &lt;name&gt;" writes
     /// &lt;AppData&gt;\name\settings.cfg, the value HKCU\Software\name\Color and local_name.txt in its
     /// start folder, then runs for ms milliseconds. Each sample has its own name and removes what
-    /// the program wrote.
+    /// the program wrote, and itself.
     /// </summary>
     sealed class Sample : IDisposable
     {
@@ -29,21 +29,20 @@ static class SampleApp
         System.Threading.Thread.Sleep(int.Parse(a[0]));
     }
 }";
-        private static readonly Lazy<string> exe = new Lazy<string>(() =>
+        public readonly string Name = "ApplicationProfilerTests" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        public readonly string Exe;
+
+        public Sample()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ApplicationProfilerTests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var parameters = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(dir, "SampleApp.exe") };
+            Directory.CreateDirectory(WorkDir);
+            var parameters = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(WorkDir, "SampleApp.exe") };
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, Source);
             if (results.Errors.HasErrors)
                 throw new InvalidOperationException(results.Errors[0].ToString());
-            return parameters.OutputAssembly;
-        });
+            Exe = parameters.OutputAssembly;
+        }
 
-        public readonly string Name = "ApplicationProfilerTests" + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        public string Exe { get { return exe.Value; } }
-        public string WorkDir { get { return Path.GetDirectoryName(Exe); } }
+        public string WorkDir { get { return Path.Combine(Path.GetTempPath(), Name); } }
         public string Folder { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Name); } }
         public string LocalFile { get { return Path.Combine(WorkDir, "local_" + Name + ".txt"); } }
 
@@ -62,7 +61,7 @@ static class SampleApp
         {
             if (Directory.Exists(Folder))
                 Directory.Delete(Folder, true);
-            File.Delete(LocalFile);
+            Directory.Delete(WorkDir, true);
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + Name, false);
         }
     }

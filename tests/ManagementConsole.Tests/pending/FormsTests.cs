@@ -56,10 +56,10 @@ namespace ManagementConsole.Tests
             typeof(MainForm).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
-        private string WriteConfigFile(string relativePath, params string[] lines)
+        private string WriteConfigFile(string folder, string name, params string[] lines)
         {
-            string fileName = Path.Combine(settings.GeneralPath, relativePath);
-            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            Directory.CreateDirectory(Path.Combine(settings.GeneralPath, folder));
+            string fileName = Path.Combine(settings.GeneralPath, folder, name);
             File.WriteAllLines(fileName, lines);
             return fileName;
         }
@@ -81,7 +81,7 @@ namespace ManagementConsole.Tests
         [Fact]
         public void ConfigProfileIsSavedAndExtracted()
         {
-            string configFile = WriteConfigFile(@"Office\Word.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Microsoft\Office");
+            string configFile = WriteConfigFile("Office", "Word.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Microsoft\Office");
             string profile = Path.Combine(root, "Test.DEMConfig");
             using (var form = new ConfigProfileForm { FolderName = settings.RootPath, ProfileName = profile })
             {
@@ -141,7 +141,7 @@ namespace ManagementConsole.Tests
         [Fact]
         public void SearchFindsConfigFilesAndSettings()
         {
-            string configFile = WriteConfigFile(@"Office\Word.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Microsoft\Office", "", "[Information]", "Title = Word");
+            string configFile = WriteConfigFile("Office", "Word.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Microsoft\Office", "", "[Information]", "Title = Word");
             string driveMapping = Path.Combine(settings.GeneralPath, "FlexRepository", "Drive", "Home.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(driveMapping));
             File.WriteAllText(driveMapping, "<userEnvironmentSettings><setting type='driveMapping' label='Office share' /></userEnvironmentSettings>");
@@ -160,7 +160,7 @@ namespace ManagementConsole.Tests
         [Fact]
         public void VersionHistoryIsCreatedComparedRestoredAndDeleted()
         {
-            string configFile = WriteConfigFile("App.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Vendor\App");
+            string configFile = WriteConfigFile("", "App.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Vendor\App");
             string original = File.ReadAllText(configFile);
             new FileVersionCreator(settings.RootPath, configFile, settings.MaxVersions).CreateVersion();
             File.WriteAllLines(configFile, new[] { "[IncludeRegistryTrees]", @"HKCU\Software\Vendor\App2" });
@@ -187,7 +187,7 @@ namespace ManagementConsole.Tests
         {
             typeof(Settings).GetProperty("ChangelogToDisk").GetSetMethod(true).Invoke(settings, new object[] { true });
             typeof(Settings).GetProperty("ChangelogMaxChanges").GetSetMethod(true).Invoke(settings, new object[] { 1000 });
-            string configFile = WriteConfigFile("App.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Vendor\App");
+            string configFile = WriteConfigFile("", "App.ini", "[IncludeRegistryTrees]", @"HKCU\Software\Vendor\App");
             Changelog.LogChange(configFile, Changelog.ChangeEvent.Created);
             Changelog.LogChange(configFile, Changelog.ChangeEvent.Disabled);
 
@@ -218,7 +218,7 @@ namespace ManagementConsole.Tests
             }
             var manager = new Manager(definitions);
             var defined = new List<string>(manager.DefinedSettings.Keys);
-            string configFile = WriteConfigFile("Mouse.ini", "[CommonSettings]", "mouse");
+            string configFile = WriteConfigFile("", "Mouse.ini", "[CommonSettings]", "mouse");
 
             // As MainForm's "validate built-in settings" command collects and upgrades the references.
             var mainForm = (MainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainForm));

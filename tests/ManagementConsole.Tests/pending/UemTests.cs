@@ -71,8 +71,8 @@ namespace ManagementConsole.Tests
                     tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "Profile Archive Backups");
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Backup count").Selected = true;
-                    var remove = (ToolStripMenuItem)grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Remove");
-                    remove.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Remove from agent registry").PerformClick();
+                    // The item of the Remove button's menu.
+                    Ui.Field<ToolStripMenuItem>(f, "removeButtonFromRegistryToolStripMenuItem").PerformClick();
                     Assert.Equal(removed, Rows(grid)["Backup count"]);
                     Ui.Click(f, "btnOK");
                 });
@@ -393,6 +393,11 @@ namespace ManagementConsole.Tests
             public static T Find<T>(Control parent, string name) where T : Control
             {
                 return (T)parent.Controls.Find(name, true).Single();
+            }
+
+            public static T Field<T>(object target, string field)
+            {
+                return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
             }
 
             public static IEnumerable<Control> All(Control parent)

@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using ComponentFactory.Krypton.Toolkit;
+using Dorbefen.FlexProfiles.ManagementConsole;
+using Microsoft.Win32;
+using Xunit;
+
+namespace ManagementConsole.Tests
+{
+    /// <summary>
+    /// The main window's jobs, with MainForm run as Program runs it, on config shares made for the
+    /// test. A share is a folder "%name%" in the working directory: the console's share check takes
+    /// a path that starts with "%" (a variable-based path) when the folder exists.
+    /// </summary>
+    [Collection("Management Console settings key")]
+    public class MainFormTests : IDisposable
+    {
+        private const string KeyName = @"Software\Dorbefen\Flex Profiles\Management Console";
+        private readonly List<string> shares = new List<string>();
+        private readonly bool keyExisted;
+        private readonly object rootPath;
+
+        public MainFormTests()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName))
+            {
+                keyExisted = key != null;
+                rootPath = key?.GetValue("RootPath");
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!keyExisted)
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(KeyName, false);
+            }
+            else
+            {
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
+                {
+                    if (rootPath != null)
+                        key.SetValue("RootPath", rootPath);
+                    key.DeleteSubKeyTree("Environments", false);
+                    key.DeleteValue("Default Environment", false);
+                }
+            }
+            foreach (string share in shares)
+                Directory.Delete(share, true);
+        }
+
+        /// <summary>
+        /// A new share holding the given config files (paths below its general folder); returns the
+        /// console's path of it. With ceipAnswered the share already declines CEIP, so the console
+        /// does not ask.
+        /// </summary>
+        private string NewShare(bool ceipAnswered, params string[] configFiles)
+        {
+            string name = "%MC-Tests-" + Guid.NewGuid().ToString("N") + "%";
+            shares.Add(Path.Combine(Environment.CurrentDirectory, name));
+            Directory.CreateDirectory(General(name));
+            if (ceipAnswered)
+            {
+                Directory.CreateDirectory(General(name, "FlexRepository"));
+                File.WriteAllText(General(name, "FlexRepository", "CEIP.xml"), "<ceip configShareId=\"\" />");
+            }
+            foreach (string file in configFiles)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(General(name, file)));
+                File.WriteAllText(General(name, file), "[IncludeRegistryTrees]\r\nHKCU\\Software\\" + Path.GetFileNameWithoutExtension(file) + "\r\n");
+            }
+            return name;
+        }
+
+        private static string General(string share, params string[] parts)
+        {
+            return Path.Combine(Environment.CurrentDirectory, share, "general", Path.Combine(parts));
+        }
+
+        private static void UseShare(string share)
+        {
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName, "RootPath", share);
+        }
+
+        [Fact]
+        public void StartsOnTheConfiguredShareAndPreparesIt()
+        {
+            string share = NewShare(false);
+            UseShare(share);
+
+            Ui.Run(Ui.When<Form>(f => f.GetType().Name == "MessageBoxForm" && f.Text == "Renvivan CEIP", f => f.DialogResult = DialogResult.No),
+                Ui.Ready(form =>
+                {
+                    var tree = Ui.Get<TreeView>(form, "treeViewIni");
+                    Assert.Equal("General", tree.Nodes[0].Text);
+                    Assert.Contains("Management Console", form.Text);
+                    Assert.True(Ui.Get<KryptonCommand>(form, "commandConfigure").Enabled);
+                    form.Close();
+                }));
+
+            Assert.True(File.Exists(Path.Combine(Environment.CurrentDirectory, share, "Dorbefen Flex Profiles Configuration.xml")));
+            Assert.Contains("configShareId=\"\"", File.ReadAllText(General(share, "FlexRepository", "CEIP.xml")));
+        }
+
+        [Fact]
+        public void SwitchesBetweenEnvironments()
+        {
+            string test = NewShare(true, @"Apps\Notepad.ini");
+            string production = NewShare(true, @"Apps\Word.ini");
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName + @"\Environments", "Test", test);
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName + @"\Environments", "Production", production);
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName, "Default Environment", "Test");
+
+            Ui.Run(Ui.Ready(form =>
+                {
+                    Assert.StartsWith("'Test' Environment", form.Text);
+                    Ui.Get<KryptonCommand>(form, "commandSwitchEnvironment").PerformExecute();
+                }),
+                Ui.When<Form>(f => f.GetType().Name == "SettingsSelection", f =>
+                {
+                    Ui.Find<ComboBox>(f, "combo").Text = "Production";
+                    Ui.Find<Button>(f, "btnOK").PerformClick();
+                }),
+                Ui.Ready(form =>
+                {
+                    Assert.StartsWith("'Production' Environment", form.Text);
+                    Assert.True(Ui.SelectFile(form, "Word.ini"));
+                    form.Close();
+                }));
+
+            Assert.Equal(production, Registry.GetValue(@"HKEY_CURRENT_USER\" + KeyName, "RootPath", null));
+        }
+
+        [Fact]
+        public void CreatesAConfigFileWithTheWizardThenEditsAndSavesIt()
+        {
+            string share = NewShare(true);
+            UseShare(share);
+
+            Ui.Run(Ui.Ready(form =>
+                {
+                    var tree = Ui.Get<TreeView>(form, "treeViewIni");
+                    tree.SelectedNode = tree.Nodes[0];
+                    Ui.Get<KryptonCommand>(form, "commandCreateFlexConfig").PerformExecute();
+                }),
+                Ui.When<Form>(f => f.GetType().Name == "IniCreationWizardForm", f =>
+                {
+                    Ui.Find<RadioButton>(f, "rbCreateEmpty").Checked = true;
+                    Ui.Find<Button>(f, "btnNext").PerformClick();
+                    Ui.Find<Control>(f, "tbIniFile").Text = "Notepad";
+                    Ui.Find<Control>(f, "tbTitle").Text = "Notepad";
+                    Ui.Find<Button>(f, "btnNext").PerformClick();
+                }),
+                Ui.Ready(form =>
+                {
+                    // The new file is selected and shown in the edit pane.
+                    Assert.Equal("Notepad", Ui.Get<TreeView>(form, "treeViewIni").SelectedNode.Text);
+                    Ui.Get<KryptonTextBox>(form, "textTitle").Text = "Editor";
+                    Assert.True(Ui.Get<KryptonCommand>(form, "commandSave").Enabled);
+                    Ui.Get<KryptonCommand>(form, "commandSave").PerformExecute();
+                    Assert.False(Ui.Get<KryptonCommand>(form, "commandSave").Enabled);
+                    form.Close();
+                }));
+
+            Assert.Equal("Editor", new IniFile(General(share, "Notepad.ini")).Title);
+        }
+
+        [Fact]
+        public void MakesAndDeletesFoldersAndFilesFromTheTreeMenu()
+        {
+            string share = NewShare(true, @"Apps\Notepad.ini");
+            UseShare(share);
+
+            Ui.Run(Ui.Ready(form =>
+                {
+                    var tree = Ui.Get<TreeView>(form, "treeViewIni");
+                    tree.SelectedNode = tree.Nodes[0];
+                    Ui.ClickTreeMenu(form, "New Folder...");
+                }),
+                Ui.When<NewFolderForm>(f =>
+                {
+                    Ui.Find<Control>(f, "textFolderName").Text = "Office";
+                    Ui.Find<Button>(f, "btnOK").PerformClick();
+                }),
+                Ui.Ready(form =>
+                {
+                    Assert.Equal("Office", Ui.Get<TreeView>(form, "treeViewIni").SelectedNode.Text);
+                    Assert.True(Ui.SelectFile(form, "Notepad.ini"));
+                    Ui.ClickTreeMenu(form, "Delete...");
+                }),
+                Ui.When<DeleteConfirmationForm>(f => Ui.Find<Button>(f, "btnDelete").PerformClick()),
+                Ui.Ready(form =>
+                {
+                    Assert.False(Ui.SelectFile(form, "Notepad.ini"));
+                    form.Close();
+                }));
+
+            Assert.True(Directory.Exists(General(share, "Office")));
+            Assert.False(File.Exists(General(share, "Apps", "Notepad.ini")));
+        }
+
+        [Fact]
+        public void ExportsAndImportsConfigFilesBetweenEnvironments()
+        {
+            string test = NewShare(true, @"Apps\Notepad.ini");
+            string production = NewShare(true, @"Apps\Word.ini");
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName + @"\Environments", "Test", test);
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName + @"\Environments", "Production", production);
+            Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName, "Default Environment", "Test");
+
+            Ui.Run(Ui.Ready(form =>
+                {
+                    Assert.True(Ui.SelectFile(form, "Notepad.ini"));
+                    Ui.ClickTreeMenu(form, "Export...");
+                }),
+                Ui.When<Form>(f => f.GetType().Name == "ExportItem", f =>
+                {
+                    Ui.Find<ComboBox>(f, "combo").Text = "'Production' environment";
+                    Ui.Find<Button>(f, "btnOK").PerformClick();
+                }),
+                Ui.When<Form>(f => f.GetType().Name == "FlexConfigFileBrowseDialog", f => Ui.Find<Button>(f, "btnOK").PerformClick()),
+                Ui.Ready(form =>
+                {
+                    var tree = Ui.Get<TreeView>(form, "treeViewIni");
+                    tree.SelectedNode = tree.SelectedNode.Parent;
+                    Ui.ClickTreeMenu(form, "Import...");
+                }),
+                Ui.When<Form>(f => f.GetType().Name == "ImportItem", f =>
+                {
+                    Ui.Find<ComboBox>(f, "combo").Text = "'Production' environment";
+                    Ui.Find<Button>(f, "btnOK").PerformClick();
+                }),
+                Ui.FileDialog(General(production, "Apps", "Word.ini")),
+                Ui.Ready(form =>
+                {
+                    // The imported file is selected.
+                    Assert.Equal("Word", Ui.Get<TreeView>(form, "treeViewIni").SelectedNode.Text);
+                    form.Close();
+                }));
+
+            Assert.True(File.Exists(General(production, "Apps", "Notepad.ini")));
+            Assert.True(File.Exists(General(test, "Apps", "Word.ini")));
+        }
+
+        [Fact]
+        public void RefreshesAndSearchesTheTree()
+        {
+            string share = NewShare(true, @"Apps\Notepad.ini");
+            UseShare(share);
+
+            Ui.Run(Ui.Ready(form =>
+                {
+                    File.WriteAllText(General(share, "Apps", "Wordpad.ini"), "[IncludeRegistryTrees]\r\nHKCU\\Software\\Wordpad\r\n");
+                    // F5 in the tree refreshes it.
+                    Ui.Call(form, "iniTreeView_KeyUp", Ui.Get<TreeView>(form, "treeViewIni"), new KeyEventArgs(Keys.F5));
+                    Assert.True(Ui.SelectFile(form, "Wordpad.ini"));
+
+                    // The find box above the tree: Return finds the next node whose text matches.
+                    var tree = Ui.Get<TreeView>(form, "treeViewIni");
+                    tree.SelectedNode = tree.Nodes[0];
+                    var findBox = Ui.All(Ui.Get<Control>(form, "pagePersonalization")).OfType<KryptonTextBox>().Single();
+                    findBox.Text = "note";
+                    Ui.Call(findBox, "OnKeyUp", new KeyEventArgs(Keys.N));
+                    Ui.Call(findBox, "OnKeyUp", new KeyEventArgs(Keys.Return));
+                    Assert.Equal("Notepad", tree.SelectedNode.Text);
+                    form.Close();
+                }));
+        }
+
+        /// <summary>
+        /// Runs MainForm in its own message loop on a UI thread, as Program does, and plays the user:
+        /// each step waits for its window (also inside modal loops) and acts on it.
+        /// </summary>
+        private static class Ui
+        {
+            public class Step
+            {
+                public Func<Form, bool> Match;
+                public Action<Form> Act;
+            }
+
+            public static void Run(params Step[] steps)
+            {
+                Exception error = null;
+                var thread = new Thread(() =>
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    ThreadExceptionEventHandler failed = (s, e) => { error = error ?? e.Exception; Application.ExitThread(); };
+                    Application.ThreadException += failed;
+                    try
+                    {
+                        var form = new MainForm();
+                        Play(steps);
+                        Application.Run(form);
+                    }
+                    catch (Exception e) { error = error ?? e; }
+                    finally { Application.ThreadException -= failed; }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                thread.Join();
+                if (error != null)
+                    ExceptionDispatchInfo.Capture(error is TargetInvocationException && error.InnerException != null ? error.InnerException : error).Throw();
+            }
+
+            private static void Play(Step[] steps)
+            {
+                int next = 0;
+                DateTime started = DateTime.Now;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    if (next >= steps.Length)
+                    {
+                        timer.Dispose();
+                        return;
+                    }
+                    if (DateTime.Now - started > TimeSpan.FromMinutes(2))
+                    {
+                        timer.Dispose();
+                        throw new TimeoutException("Step " + next + " was not reached; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
+                    }
+                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && steps[next].Match(f));
+                    if (form == null)
+                        return;
+                    steps[next++].Act(form);
+                };
+                timer.Start();
+            }
+
+            public static Step When<T>(Func<T, bool> match, Action<T> act) where T : Form
+            {
+                return new Step { Match = f => f is T && match((T)f), Act = f => act((T)f) };
+            }
+
+            public static Step When<T>(Action<T> act) where T : Form
+            {
+                return When<T>(f => true, act);
+            }
+
+            /// <summary>
+            /// The main window once it is shown and no other window is open over it.
+            /// </summary>
+            public static Step Ready(Action<MainForm> act)
+            {
+                return When<MainForm>(f => Get<StatusStrip>(f, "statusStrip").Visible && Application.OpenForms.Cast<Form>().Count(o => o.Visible) == 1, act);
+            }
+
+            /// <summary>
+            /// Types the path into Mono's file dialog and presses Open.
+            /// </summary>
+            public static Step FileDialog(string path)
+            {
+                return new Step
+                {
+                    Match = f => f.GetType().DeclaringType == typeof(FileDialog),
+                    Act = f =>
+                    {
+                        All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                        All(f).OfType<Button>().First(b => b.Text.Contains("Open")).PerformClick();
+                    }
+                };
+            }
+
+            /// <summary>
+            /// Opens the tree's menu on the selected node (the Apps key) and clicks an entry.
+            /// </summary>
+            public static void ClickTreeMenu(MainForm form, string text)
+            {
+                Call(form, "iniTreeView_KeyUp", Get<TreeView>(form, "treeViewIni"), new KeyEventArgs(Keys.Apps));
+                var menu = (ContextMenuStrip)Field(Field(form, "treeViewMenu"), "menu");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+            }
+
+            /// <summary>
+            /// Selects a config file in the tree by its file name, as the console selects one after a
+            /// change.
+            /// </summary>
+            public static bool SelectFile(MainForm form, string fileName)
+            {
+                var files = new List<TreeNode>();
+                Func<TreeNodeCollection, TreeNode> find = null;
+                find = nodes =>
+                {
+                    foreach (TreeNode node in nodes)
+                    {
+                        node.Expand();
+                        if (node.Tag is string file && Path.GetFileName(file) == fileName)
+                            return node;
+                        TreeNode found = find(node.Nodes);
+                        if (found != null)
+                            return found;
+                    }
+                    return null;
+                };
+                var tree = Get<TreeView>(form, "treeViewIni");
+                TreeNode match = find(tree.Nodes);
+                if (match != null)
+                    tree.SelectedNode = match;
+                return match != null;
+            }
+
+            public static T Get<T>(MainForm form, string field)
+            {
+                return (T)Field(form, field);
+            }
+
+            public static T Find<T>(Control parent, string name) where T : Control
+            {
+                return (T)parent.Controls.Find(name, true).Single();
+            }
+
+            public static IEnumerable<Control> All(Control parent)
+            {
+                foreach (Control c in parent.Controls)
+                {
+                    yield return c;
+                    foreach (Control d in All(c))
+                        yield return d;
+                }
+            }
+
+            public static void Call(object target, string method, params object[] args)
+            {
+                target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+            }
+
+            private static object Field(object target, string field)
+            {
+                for (Type type = target.GetType(); type != null; type = type.BaseType)
+                {
+                    FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+                    if (info != null)
+                        return info.GetValue(target);
+                }
+                throw new MissingFieldException(target.GetType().Name, field);
+            }
+        }
+    }
+}
