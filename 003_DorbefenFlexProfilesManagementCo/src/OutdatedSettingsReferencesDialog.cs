@@ -137,6 +137,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
             // 
             this.AcceptButton = this.btnUpgrade;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(624, 321);
             this.Controls.Add(this.kryptonPanel);

@@ -485,9 +485,8 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
 		// Checks that the path is valid
 		private bool IsValidPath(string path)
 		{
-			// Unexpand before calling for correct validation result. A share is a UNC path (or, where
-			// paths are rooted at '/', a rooted path) or starts with a variable.
-			return Directory.Exists(Environment.ExpandEnvironmentVariables(path)) && (path.StartsWith(@"\\") || path.StartsWith("%") || path.StartsWith("/") || WsOneUemIntegrationEnabled);
+			// Unexpand before calling for correct validation result
+			return Directory.Exists(Environment.ExpandEnvironmentVariables(path)) && (path.StartsWith(@"\\") || path.StartsWith("%") || WsOneUemIntegrationEnabled);
 		}
 
 		// Switch to different environment, return true if switch was performed (Configure Management Console)

@@ -322,6 +322,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
             // 
             this.AcceptButton = this.btnLogOn;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(484, 441);
             this.Controls.Add(this.kryptonPanel);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -34,31 +35,70 @@ namespace AdmX.Tests
             return context;
         });
 
+        // The current run's first error and its answers still waiting; touched on the UI thread only.
+        static Exception failure;
+        static readonly List<System.Windows.Forms.Timer> Answers = new List<System.Windows.Forms.Timer>();
+
+        /// <summary>
+        /// Runs the body on the UI thread and rethrows its first error. Past two minutes the run
+        /// fails and its modal windows are hidden, which ends their loops; past three the UI thread
+        /// is given up on.
+        /// </summary>
         public static void Run(Action body)
         {
+            var done = new ManualResetEventSlim();
             Exception error = null;
-            UiThread.Value.Send(_ =>
+            UiThread.Value.Post(_ =>
             {
+                failure = null;
+                DateTime started = DateTime.Now;
+                var watchdog = new System.Windows.Forms.Timer { Interval = 100 };
+                watchdog.Tick += (s, e) =>
+                {
+                    if (DateTime.Now - started < TimeSpan.FromMinutes(2))
+                        return;
+                    failure = failure ?? new TimeoutException("Still open after two minutes: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text)));
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                        form.Visible = false;
+                };
+                watchdog.Start();
                 try { body(); }
-                catch (Exception e) { error = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e; }
+                catch (Exception e) { failure = failure ?? (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
+                finally
+                {
+                    watchdog.Dispose();
+                    Answers.ForEach(t => t.Dispose());
+                    Answers.Clear();
+                    error = failure;
+                    done.Set();
+                }
             }, null);
+            if (!done.Wait(TimeSpan.FromMinutes(3)))
+                throw new TimeoutException("The window code did not end within three minutes.");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         /// <summary>
-        /// Acts on the next shown form that matches, from within the modal loop that shows it.
+        /// Acts on the next shown form that matches, from within the modal loop that shows it; an
+        /// error in the act fails the run and hides the form.
         /// </summary>
         public static void Answer(Func<Form, bool> match, Action<Form> act)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            Answers.Add(timer);
             timer.Tick += (s, e) =>
             {
                 Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
                 if (form == null)
                     return;
                 timer.Dispose();
-                act(form);
+                try { act(form); }
+                catch (Exception x)
+                {
+                    failure = failure ?? x;
+                    form.Visible = false;
+                }
             };
             timer.Start();
         }

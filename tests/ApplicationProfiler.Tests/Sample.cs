@@ -54,7 +54,13 @@ static class SampleApp
         public void RunUnprofiled()
         {
             using (Process p = Process.Start(new ProcessStartInfo(Exe, "0 " + Name) { WorkingDirectory = WorkDir, UseShellExecute = false }))
-                p.WaitForExit();
+            {
+                if (!p.WaitForExit(60000))
+                {
+                    p.Kill();
+                    throw new TimeoutException("SampleApp did not exit within a minute");
+                }
+            }
         }
 
         public void Dispose()

@@ -56,7 +56,11 @@ namespace OneDrive.Tests
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false };
             using (Process process = Process.Start(start))
             {
-                Assert.True(process.WaitForExit(60000), "OneDriveSync did not exit");
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    Assert.Fail("OneDriveSync did not exit within a minute");
+                }
                 return process.ExitCode;
             }
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Dorbefen.FlexProfiles.Support.Properties;
@@ -110,11 +111,12 @@ namespace SupportTool.Tests
 
         /// <summary>
         /// Runs the action; each message box or file dialog it opens goes to the handler, which
-        /// answers it (a dialog the handler leaves open is closed).
+        /// answers it (a dialog the handler leaves open, or fails on, is closed; the failure is rethrown).
         /// </summary>
         public static List<string> WithDialogs(Action action, Action<Form> handler = null)
         {
             var seen = new List<string>();
+            Exception failed = null;
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 timer.Tick += (_, __) =>
@@ -123,7 +125,15 @@ namespace SupportTool.Tests
                     {
                         var text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(dialog);
                         seen.Add(dialog.Text + ": " + text);
-                        handler?.Invoke(dialog);
+                        try
+                        {
+                            handler?.Invoke(dialog);
+                        }
+                        catch (Exception e)
+                        {
+                            failed = failed ?? e;
+                        }
+
                         if (dialog.Visible)
                         {
                             dialog.Close();
@@ -132,6 +142,11 @@ namespace SupportTool.Tests
                 };
                 timer.Start();
                 action();
+            }
+
+            if (failed != null)
+            {
+                ExceptionDispatchInfo.Capture(failed).Throw();
             }
 
             return seen;

@@ -19,7 +19,7 @@ namespace SupportTool.Tests
             var form = new MainForm();
             form.Show();
             Sample.Field<KryptonTextBox>(form, "textUserName").Text = userName;
-            Sample.Field<KryptonButton>(form, "btnFind").PerformClick();
+            Assert.Empty(Sample.WithDialogs(() => Sample.Field<KryptonButton>(form, "btnFind").PerformClick()));
             return form;
         }
 
@@ -88,8 +88,11 @@ namespace SupportTool.Tests
         private static LogViewer OpenLog(string logFile)
         {
             var viewer = new LogViewer("jdoe", null, logFile, true);
-            viewer.Show();
-            Sample.Pump(() => Sample.Field<RichTextBox>(viewer, "LogText").TextLength > 0);
+            Assert.Empty(Sample.WithDialogs(() =>
+            {
+                viewer.Show();
+                Sample.Pump(() => Sample.Field<RichTextBox>(viewer, "LogText").TextLength > 0);
+            }));
             Sample.Field<KryptonComboBox>(viewer, "LogLevelBox").SelectedItem = "DEBUG";
             return viewer;
         }

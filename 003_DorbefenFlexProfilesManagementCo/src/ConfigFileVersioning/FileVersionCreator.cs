@@ -161,7 +161,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
             var flexMigrateFile = Path.ChangeExtension(configFile, ".FlexMigrate");
             // Only configs under the migrate folder can have a FlexMigrate file; ADMX settings
             // never do.
-            if (!isAdmxSetting && configFile.StartsWith(Path.Combine(rootPath, "general\\flexrepository\\migrate"), StringComparison.OrdinalIgnoreCase) && File.Exists(flexMigrateFile))
+            if (!isAdmxSetting && configFile.Replace('/', '\\').StartsWith(Path.Combine(rootPath, "general\\flexrepository\\migrate").Replace('/', '\\'), StringComparison.OrdinalIgnoreCase) && File.Exists(flexMigrateFile))
                 versionInfo.flexMigrateFileIndex = AddFile(flexMigrateFile);
         }
 

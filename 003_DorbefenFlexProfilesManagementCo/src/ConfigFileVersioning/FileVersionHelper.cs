@@ -29,15 +29,15 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
             {
                 // Replace removes every occurrence of rootPath, not just the prefix; the leading
                 // backslash is trimmed so Path.Combine treats the rest as relative.
-                configFile = configFile.Replace(rootPath, "").TrimStart('\\');
+                configFile = configFile.Replace(rootPath, "").TrimStart('\\', Path.DirectorySeparatorChar);
 
-                if (configFile.StartsWith("general\\", StringComparison.OrdinalIgnoreCase))
+                if (configFile.StartsWith("general" + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     // "general\\" is 8 characters, so Substring(7) keeps the backslash:
                     // "general\\a.ini" becomes "G\\a.ini", a folder named G.
                     configFile = configFile.Substring(7).Insert(0, "G");
                 }
-                else if (configFile.StartsWith("silos\\", StringComparison.OrdinalIgnoreCase))
+                else if (configFile.StartsWith("silos" + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     // "silos\\" is 6 characters; Substring(5) keeps the backslash, giving "S\\..."
                     // under the versions folder.

@@ -303,7 +303,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
                 // "PrivilegeElevation\Global".
                 type = UserEnvironmentSettings[Directory.GetParent(configFileDir).Name + "\\" + parentDir];
             }
-            else if (configFile.StartsWith(Path.Combine(rootPath, "general\\flexrepository\\computer"), StringComparison.OrdinalIgnoreCase)) //computer setting
+            else if (configFile.Replace('/', '\\').StartsWith(Path.Combine(rootPath, "general\\flexrepository\\computer").Replace('/', '\\'), StringComparison.OrdinalIgnoreCase)) //computer setting
             {
                 type = ComputerEnvironmentSettings[parentDir];
             }
@@ -364,8 +364,8 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
         {
             string fileExt = Path.GetExtension(configFileName);
             return fileExt.Equals(".xml", StringComparison.OrdinalIgnoreCase) &&
-                (configFileName.StartsWith(Path.Combine(rootPath, @"general\FlexRepository\Settings"),StringComparison.OrdinalIgnoreCase) ||
-                configFileName.StartsWith(Path.Combine(rootPath, @"general\FlexRepository\Computer\Settings"),StringComparison.OrdinalIgnoreCase));
+                (configFileName.Replace('/', '\\').StartsWith(Path.Combine(rootPath, @"general\FlexRepository\Settings").Replace('/', '\\'),StringComparison.OrdinalIgnoreCase) ||
+                configFileName.Replace('/', '\\').StartsWith(Path.Combine(rootPath, @"general\FlexRepository\Computer\Settings").Replace('/', '\\'),StringComparison.OrdinalIgnoreCase));
 
         }
     }

@@ -519,7 +519,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
                     VersionHistoryPostRestoreEventArgs versionHistoryPostRestoreEventArgs = new VersionHistoryPostRestoreEventArgs();
                     // Files under the two global repository paths keep the default fileType.
                     // Others report their extension, for example ".xml". Both checks ignore case.
-                    if (!(configFileName.StartsWith(Path.Combine(rootPath, "general\\flexrepository\\applicationblocking\\global"), StringComparison.OrdinalIgnoreCase)) && !(configFileName.StartsWith(Path.Combine(rootPath, "general\\flexrepository\\PrivilegeElevation\\Global"), StringComparison.OrdinalIgnoreCase)))
+                    if (!(configFileName.Replace('/', '\\').StartsWith(Path.Combine(rootPath, "general\\flexrepository\\applicationblocking\\global").Replace('/', '\\'), StringComparison.OrdinalIgnoreCase)) && !(configFileName.Replace('/', '\\').StartsWith(Path.Combine(rootPath, "general\\flexrepository\\PrivilegeElevation\\Global").Replace('/', '\\'), StringComparison.OrdinalIgnoreCase)))
                         versionHistoryPostRestoreEventArgs.fileType = Path.GetExtension(configFileName);
 
 

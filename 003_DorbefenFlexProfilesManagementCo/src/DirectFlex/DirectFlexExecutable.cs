@@ -11,6 +11,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
     /// </summary>
     public class DirectFlexExecutable : KryptonForm
     {
+        private readonly bool isExclusion;
         private System.ComponentModel.IContainer components = null;
         private KryptonPanel kryptonPanel;
         private KryptonLabel labelPath;
@@ -23,6 +24,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
 
         public DirectFlexExecutable(bool offerAppV, bool isExclusion)
         {
+            this.isExclusion = isExclusion;
             InitializeComponent();
             DPIHelper.Initialize(this);
 
@@ -47,7 +49,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
         /// </summary>
         public bool Is32On64
         {
-            get { return cb32On64.Visible && cb32On64.Enabled && cb32On64.Checked; }
+            get { return !isExclusion && cb32On64.Enabled && cb32On64.Checked; }
             set { cb32On64.Checked = value; }
         }
 
@@ -181,6 +183,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
             // 
             this.AcceptButton = this.btnOK;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(484, 126);
             this.Controls.Add(this.kryptonPanel);

@@ -178,6 +178,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Environments
             // ConfigureEnvironments
             // 
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(584, 281);
             this.Controls.Add(this.kryptonPanel);

@@ -262,6 +262,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.HelpdeskSupportTool
             // HelpdeskSupportDialog
             // 
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(684, 301);
             this.Controls.Add(this.kryptonPanel);

@@ -119,6 +119,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
             // 
             this.AcceptButton = this.btnOK;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(444, 131);
             this.Controls.Add(this.kryptonPanel);

@@ -314,6 +314,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings
             // PredefinedSettingsDialog
             // 
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(536, 521);
             this.Controls.Add(this.kryptonPanel);

@@ -140,6 +140,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ProfileBrowsing
             // 
             this.AcceptButton = this.btnOK;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(384, 261);
             this.Controls.Add(this.kryptonPanel);

@@ -223,6 +223,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Search
             // 
             this.AcceptButton = this.btnSearch;
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.ClientSize = new System.Drawing.Size(684, 421);
             this.Controls.Add(this.kryptonPanel);
             this.MinimizeBox = false;

@@ -92,8 +92,8 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
         }
 
         /// <summary>
-        /// Reads Config.xml (a new one when there is none yet) and hands its conditions to the
-        /// control.
+        /// Reads Config.xml and hands its conditions to the control. Without the file the feature
+        /// starts deactivated.
         /// </summary>
         protected void LoadXml(ConditionsControl conditionsControl)
         {
@@ -104,7 +104,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
             }
             catch
             {
-                xml.LoadXml("<userEnvironmentSettings><setting type='globalConfig' /></userEnvironmentSettings>");
+                xml.LoadXml("<userEnvironmentSettings><setting type='globalConfig' disabled='1' /></userEnvironmentSettings>");
             }
 
             setting = xml.SelectSingleNode("/userEnvironmentSettings/setting") as XmlElement;

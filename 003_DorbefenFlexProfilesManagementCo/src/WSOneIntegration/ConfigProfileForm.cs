@@ -156,6 +156,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.WSOneIntegration
             // ConfigProfileForm
             // 
             this.AllowFormChrome = false;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.CancelButton = this.btnCancel;
             this.ClientSize = new Size(474, 108);
             this.ControlBox = false;

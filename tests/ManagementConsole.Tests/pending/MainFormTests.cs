@@ -300,7 +300,12 @@ namespace ManagementConsole.Tests
                         Application.Run(form);
                     }
                     catch (Exception e) { error = error ?? e; }
-                    finally { Application.ThreadException -= failed; }
+                    finally
+                    {
+                        Application.ThreadException -= failed;
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
+                            form.Dispose();
+                    }
                 });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
@@ -312,10 +317,13 @@ namespace ManagementConsole.Tests
             private static void Play(Step[] steps)
             {
                 int next = 0;
+                bool acting = false;
                 DateTime started = DateTime.Now;
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
+                    if (acting)
+                        return;
                     if (next >= steps.Length)
                     {
                         timer.Dispose();
@@ -326,10 +334,18 @@ namespace ManagementConsole.Tests
                         timer.Dispose();
                         throw new TimeoutException("Step " + next + " was not reached; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
                     }
-                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && steps[next].Match(f));
+                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !f.InvokeRequired && steps[next].Match(f));
                     if (form == null)
                         return;
-                    steps[next++].Act(form);
+                    // Acts after this tick, so the timer goes on ticking in the modal loops the
+                    // action opens.
+                    Step step = steps[next++];
+                    acting = true;
+                    form.BeginInvoke((Action)(() =>
+                    {
+                        acting = false;
+                        step.Act(form);
+                    }));
                 };
                 timer.Start();
             }
@@ -349,7 +365,7 @@ namespace ManagementConsole.Tests
             /// </summary>
             public static Step Ready(Action<MainForm> act)
             {
-                return When<MainForm>(f => Get<StatusStrip>(f, "statusStrip").Visible && Application.OpenForms.Cast<Form>().Count(o => o.Visible) == 1, act);
+                return When<MainForm>(f => Get<StatusStrip>(f, "statusStrip").Visible && Application.OpenForms.Cast<Form>().Count(o => o.Visible && !o.InvokeRequired) == 1, act);
             }
 
             /// <summary>

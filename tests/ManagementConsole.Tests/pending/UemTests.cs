@@ -11,6 +11,7 @@ using System.Xml;
 using Dorbefen.FlexProfiles.ManagementConsole;
 using Dorbefen.FlexProfiles.ManagementConsole.Assignments;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
+using Dorbefen.FlexProfiles.ManagementConsole.Search;
 using Dorbefen.FlexProfiles.ManagementConsole.UEM;
 using Microsoft.Win32;
 using Xunit;
@@ -40,7 +41,8 @@ namespace ManagementConsole.Tests
 
         public void Dispose()
         {
-            Directory.Delete(root, true);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Dorbefen\Flex Profiles\Management Console", true))
             {
                 key?.DeleteValue("UEM Settings Dialog Preferences", false);
@@ -119,12 +121,11 @@ namespace ManagementConsole.Tests
                 list.Items[0].Selected = list.Items[1].Selected = true;
                 using (var dialog = new MultiSelectDialog(folder, list.SelectedItems))
                 {
-                    Ui.Answer(f => f == dialog, f =>
+                    Assert.Equal(DialogResult.OK, Show(dialog, f =>
                     {
                         Ui.Find<ConditionsControl>(f, "conditionsControl").ReplaceConditions(Xml(@"<conditions><path p='C:\b' /></conditions>"));
                         Ui.Click(f, "btnOK");
-                    });
-                    Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    }));
                 }
                 AssertSaved(folder, "A", @"/userEnvironmentSettings[conditions/path/@p='C:\b'][count(conditions/*)=1]");
                 AssertSaved(folder, "B", @"/userEnvironmentSettings[conditions/path/@p='C:\b'][count(conditions/*)=1]");
@@ -194,6 +195,52 @@ namespace ManagementConsole.Tests
                 AssertSaved(folder, "Task", @"/userEnvironmentSettings/setting[@elevationType='et'][@subType='elevatedtasks'][@elevate='C:\Apps\task.exe*-x'][@async='1']");
                 Assert.False(File.Exists(Path.Combine(folder, "Tool.xml")));
             });
+        }
+
+        [Fact]
+        public void GlobalConfigurationActivatesAndDeactivatesTheFeature()
+        {
+            string folder = Path.Combine(repository, "PrivilegeElevation", "Global");
+            Assert.False(GlobalConfigBase.IsApplicationBlocking(folder));
+            Assert.True(GlobalConfigBase.IsApplicationBlocking(Path.Combine(repository, "ApplicationBlocking", "Global")));
+            Assert.False(GlobalConfigBase.IsEnabled(folder));
+            Ui.Run(() =>
+            {
+                var messages = new List<string>();
+                using (Ui.AnswerMessageBoxes(messages))
+                {
+                    foreach (bool activate in new[] { true, false })
+                    {
+                        using (var dialog = new PrivilegeElevationGlobalConfigDialog(folder))
+                        {
+                            Assert.Equal(DialogResult.OK, Show(dialog, f =>
+                            {
+                                var enable = Ui.Find<CheckBox>(f, "cbEnable");
+                                Assert.Equal(!activate, enable.Checked);
+                                enable.Checked = activate;
+                                Ui.Click(f, "btnOk");
+                            }));
+                        }
+                        Assert.Equal(activate, GlobalConfigBase.IsEnabled(folder));
+                    }
+                }
+                // Only activating warns.
+                Assert.Single(messages);
+            });
+        }
+
+        [Fact]
+        public void SearchTakesTheFieldsAndValuesOfEachSettingType()
+        {
+            var values = SearchMediator.GetValues("Printer Mappings", Xml(@"<setting type='printerMapping' remote='\\server\p' undo='1' async='1' />"));
+            Assert.Equal(@"\\server\p", values["Remote path"]);
+            Assert.Equal("Undo at logoff and refresh during printer mapping refresh", values["Undo at logoff"]);
+            Assert.Equal("Run asynchronously", values["Run asynchronously"]);
+            Assert.False(values.ContainsKey("Run once"));
+
+            // Computer tasks have their own fields; user tasks add the common options.
+            Assert.Equal(new[] { "Command", "Timeout" }, SearchMediator.GetFields("Startup Tasks"));
+            Assert.Equal(new[] { "Command", "Elevated task", "Timeout", "Run task", "Run once", "Run asynchronously" }, SearchMediator.GetFields("Logon Tasks"));
         }
 
         [Fact]
@@ -272,9 +319,9 @@ namespace ManagementConsole.Tests
             return folder;
         }
 
-        private static DialogResult Show(UemSettingsDialog dialog, Action<Form> act)
+        private static DialogResult Show(Form dialog, Action<Form> act)
         {
-            Ui.Answer(f => f == dialog, act);
+            Ui.WhenShown(dialog, act);
             return dialog.ShowDialog();
         }
 
@@ -293,42 +340,31 @@ namespace ManagementConsole.Tests
         }
 
         /// <summary>
-        /// Runs window code on one UI thread with the WinForms context, and answers the modal
-        /// dialogs it opens.
+        /// Runs window code on a UI thread and answers the modal dialogs it opens.
         /// </summary>
         private static class Ui
         {
-            private static readonly Lazy<SynchronizationContext> UiThread = new Lazy<SynchronizationContext>(() =>
-            {
-                SynchronizationContext context = null;
-                var ready = new ManualResetEvent(false);
-                var thread = new Thread(() =>
-                {
-                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                    context = SynchronizationContext.Current;
-                    ready.Set();
-                    Application.Run();
-                });
-                thread.IsBackground = true;
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                ready.WaitOne();
-                return context;
-            });
-
             private static Exception failure;
             private static System.Windows.Forms.Timer closer;
 
+            /// <summary>
+            /// Runs the body on a thread of its own with the WinForms context; the dialogs it
+            /// shows run their own message loops there.
+            /// </summary>
             public static void Run(Action body)
             {
                 Exception error = null;
                 failure = null;
-                UiThread.Value.Send(_ =>
+                var thread = new Thread(() =>
                 {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                     try { body(); }
                     catch (Exception e) { error = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e; }
                     finally { closer?.Dispose(); closer = null; }
-                }, null);
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                thread.Join();
                 error = failure ?? error;
                 if (error != null)
                     ExceptionDispatchInfo.Capture(error).Throw();
@@ -351,6 +387,18 @@ namespace ManagementConsole.Tests
                     catch (Exception error) { Fail(error); }
                 };
                 timer.Start();
+            }
+
+            /// <summary>
+            /// Acts on a form once its own Shown handling is done.
+            /// </summary>
+            public static void WhenShown(Form form, Action<Form> act)
+            {
+                form.Shown += (s, e) => form.BeginInvoke(new Action(() =>
+                {
+                    try { act(form); }
+                    catch (Exception error) { Fail(error); }
+                }));
             }
 
             private static void Fail(Exception error)

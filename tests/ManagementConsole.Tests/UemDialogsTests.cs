@@ -21,9 +21,18 @@ using TreeNode = Dorbefen.FlexProfiles.AdmX.Model.TreeNode;
 namespace ManagementConsole.Tests
 {
     /// <summary>
+    /// Mono's WinForms keeps to one UI thread, made here while no other test runs.
+    /// </summary>
+    [CollectionDefinition(nameof(UemDialogsTests), DisableParallelization = true)]
+    public class UemDialogsCollection
+    {
+    }
+
+    /// <summary>
     /// The UEM dialogs the list creates per folder, driven as InfoPane drives them: create an item
     /// in an empty folder, edit (rename) it, duplicate it, and refuse a required field left empty.
     /// </summary>
+    [Collection(nameof(UemDialogsTests))]
     public class UemDialogsTests : IDisposable
     {
         private const string SampleCategory = "Test.Policies.Sample:SampleCategory";
@@ -130,7 +139,7 @@ namespace ManagementConsole.Tests
 
         private readonly string root = Path.Combine(Path.GetTempPath(), "uem-tests-" + Guid.NewGuid().ToString("N"));
         private readonly string repository;
-        private readonly TreeView iniTree = new TreeView();
+        private TreeView iniTree;
 
         public UemDialogsTests()
         {
@@ -150,10 +159,13 @@ namespace ManagementConsole.Tests
             typeof(MainForm).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, settings);
             typeof(MainForm).GetProperty("AssignedItems").SetValue(null, AssignedItems.Collect(Path.Combine(root, "general")));
             typeof(MainForm).GetProperty("FlexRepositoryFolder").SetValue(null, repository);
+            // Window objects are made on the UI thread.
+            Ui.Run(() => iniTree = new TreeView());
         }
 
         public void Dispose()
         {
+            Ui.Run(() => iniTree.Dispose());
             MainForm.ClearGpoCache();
             Directory.Delete(root, true);
             // The dialogs remember their size in the console's key.

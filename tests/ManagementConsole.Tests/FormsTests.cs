@@ -18,19 +18,26 @@ using Xunit;
 namespace ManagementConsole.Tests
 {
     /// <summary>
-    /// The jobs of the forms the console's window opens: config profiles, template download,
-    /// search, version history, changelog, built-in settings validation, Helpdesk Support Tool
+    /// The jobs of the forms the console's window opens: config profiles, Easy Start, template
+    /// download, search, version history, changelog, built-in settings validation, Helpdesk Support Tool
     /// configuration and environments. Each test works on its own configuration share, which is
-    /// MainForm.Settings (static) while it runs; run under Xvfb.
+    /// MainForm.Settings (static) while it runs; run under Xvfb. The environments test changes the
+    /// console's settings key, hence the collection.
     /// </summary>
-    [Collection("MainForm.Settings")]
+    [Collection("Management Console settings key")]
     public class FormsTests : IDisposable
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "mc-forms-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// The share is a folder "%name%" in the working directory: the console's share check takes
+        /// a path that starts with "%" when the folder exists.
+        /// </summary>
+        private readonly string share = "%mc-forms-" + Guid.NewGuid().ToString("N") + "%";
+        private readonly string root;
         private readonly Settings settings;
 
         public FormsTests()
         {
+            root = Path.GetFullPath(share);
             Directory.CreateDirectory(root);
             var config = new Config(root);
             config.Reset();
@@ -40,7 +47,7 @@ namespace ManagementConsole.Tests
             config.Save();
 
             settings = (Settings)Activator.CreateInstance(typeof(Settings), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "validate only" }, null);
-            Assert.True((bool)typeof(Settings).GetMethod("ValidateSelectedPath", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settings, new object[] { root }));
+            Assert.True((bool)typeof(Settings).GetMethod("ValidateSelectedPath", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settings, new object[] { share }));
             SetMainFormSettings(settings);
         }
 
@@ -96,6 +103,23 @@ namespace ManagementConsole.Tests
             }
             Assert.Equal(File.ReadAllText(configFile), File.ReadAllText(Path.Combine(extracted, "general", "Office", "Word.ini")));
             Assert.True(File.Exists(Path.Combine(extracted, Constants.FileNameMainConfiguration)));
+        }
+
+        [Fact]
+        public void EasyStartInstallsItsConfiguration()
+        {
+            using (var wizard = new Dorbefen.FlexProfiles.ManagementConsole.ProofOfConcept.PoCWizard(settings.GeneralPath))
+            {
+                // OK starts the installation; once it is done, OK closes the wizard.
+                var ok = Find<Button>(wizard, "btnOK");
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (_, __) => { if (ok.Enabled) { timer.Stop(); ok.PerformClick(); } };
+                Assert.Equal(DialogResult.OK, Run(wizard, () => { ok.PerformClick(); timer.Start(); }));
+            }
+            Assert.True(File.Exists(Path.Combine(settings.GeneralPath, "Windows Settings", "Mouse.ini")));
+            Assert.True(File.Exists(Path.Combine(settings.GeneralPath, "FlexRepository", "EnvVar", "Easy Start.xml")));
+            // The Office items are installed only when chosen.
+            Assert.False(Directory.Exists(Path.Combine(settings.GeneralPath, "Microsoft Office 2016")));
         }
 
         [Fact]
@@ -221,6 +245,7 @@ namespace ManagementConsole.Tests
             string configFile = WriteConfigFile("", "Mouse.ini", "[CommonSettings]", "mouse");
 
             // As MainForm's "validate built-in settings" command collects and upgrades the references.
+            Dorbefen.FlexProfiles.ManagementConsole.DirectFlex.IniInfo.Settings = settings;
             var mainForm = (MainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainForm));
             mainForm.BinarySettingsManager = manager;
             object reference = typeof(MainForm).GetMethod("CollectOutdatedSettingReference", BindingFlags.NonPublic | BindingFlags.Instance)
