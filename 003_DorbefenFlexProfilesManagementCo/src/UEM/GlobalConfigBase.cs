@@ -42,13 +42,6 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.UEM
 
         public bool DisableSave { get; set; }
 
-        /// <summary>
-        /// For the designer only.
-        /// </summary>
-        protected GlobalConfigBase()
-        {
-        }
-
         protected GlobalConfigBase(string folder)
         {
             this.folder = folder;
