@@ -80,16 +80,19 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
         }
 
         /// <summary>
-        /// The trailing backslash makes SelectFile's prefix test stop at a folder boundary and
+        /// The trailing separator makes SelectFile's prefix test stop at a folder boundary and
         /// leaves no leading separator. For example, "C:\cfg" is stored as "C:\cfg\", so
         /// "C:\cfg\A\b.ini" becomes "A\b.ini", while "C:\cfg2\x.ini" does not match.
         /// </summary>
         void StorePaths(string generalDirectory, string silosDirectory)
         {
-            if (!generalDirectory.EndsWith("\\"))
-                generalDirectory += "\\";
-            if (silosDirectory != null && !silosDirectory.EndsWith("\\"))
-                silosDirectory += "\\";
+            // Full paths, the form of the file nodes' paths (FileInfo.FullName).
+            generalDirectory = Path.GetFullPath(generalDirectory);
+            silosDirectory = silosDirectory == null ? null : Path.GetFullPath(silosDirectory);
+            if (!generalDirectory.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                generalDirectory += Path.DirectorySeparatorChar;
+            if (silosDirectory != null && !silosDirectory.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                silosDirectory += Path.DirectorySeparatorChar;
             this.generalDirectory = generalDirectory;
             this.silosDirectory = silosDirectory;
         }
@@ -341,6 +344,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
 
         public bool SelectFile(string fileName)
         {
+            fileName = Path.GetFullPath(fileName);
             if (fileName.StartsWith(generalDirectory, StringComparison.InvariantCultureIgnoreCase))
             {
                 return SelectFile(fileName.Substring(generalDirectory.Length), treeView.Nodes[0]);
@@ -363,7 +367,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
         /// </summary>
         bool SelectFile(string relativeName, TreeNode node)
         {
-            string[] subs = relativeName.Split('\\');
+            string[] subs = relativeName.Split('\\', Path.DirectorySeparatorChar);
             foreach (string sub in subs)
             {
                 ExpandNode(node);

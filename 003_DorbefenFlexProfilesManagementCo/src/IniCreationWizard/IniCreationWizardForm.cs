@@ -541,10 +541,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.IniCreationWizard
                 fileName = Path.Combine(initialIniDirectory, fileName);
             }
             fileName = Path.GetFullPath(fileName);
-            // The extension check ignores case, so "a.ini" stays as it is and "a" becomes "a.INI".
+            // The extension check ignores case, so "a.INI" stays as it is and "a" becomes "a.ini"
+            // (the tree lists "*.ini", which matches case-sensitively where file names are).
             if (!fileName.EndsWith(".INI", StringComparison.InvariantCultureIgnoreCase))
             {
-                fileName += ".INI";
+                fileName += ".ini";
             }
             return fileName;
         }

@@ -23,33 +23,33 @@ namespace ManagementConsole.Tests
     {
         private const string KeyName = @"Software\Dorbefen\Flex Profiles\Management Console";
         private readonly List<string> shares = new List<string>();
-        private readonly bool keyExisted;
-        private readonly object rootPath;
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private readonly bool hadEnvironments;
 
+        /// <summary>
+        /// The console keeps its settings (share, environments, window place) in its key: the
+        /// values are put back afterwards.
+        /// </summary>
         public MainFormTests()
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KeyName))
             {
-                keyExisted = key != null;
-                rootPath = key?.GetValue("RootPath");
+                foreach (string name in key.GetValueNames())
+                    values[name] = key.GetValue(name);
+                hadEnvironments = key.GetSubKeyNames().Contains("Environments");
             }
         }
 
         public void Dispose()
         {
-            if (!keyExisted)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
             {
-                Registry.CurrentUser.DeleteSubKeyTree(KeyName, false);
-            }
-            else
-            {
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
-                {
-                    if (rootPath != null)
-                        key.SetValue("RootPath", rootPath);
+                foreach (string name in key.GetValueNames().Where(n => !values.ContainsKey(n)))
+                    key.DeleteValue(name);
+                foreach (KeyValuePair<string, object> value in values)
+                    key.SetValue(value.Key, value.Value);
+                if (!hadEnvironments)
                     key.DeleteSubKeyTree("Environments", false);
-                    key.DeleteValue("Default Environment", false);
-                }
             }
             foreach (string share in shares)
                 Directory.Delete(share, true);
@@ -130,7 +130,7 @@ namespace ManagementConsole.Tests
                 Ui.Ready(form =>
                 {
                     Assert.StartsWith("'Production' Environment", form.Text);
-                    Assert.True(Ui.SelectFile(form, "Word.ini"));
+                    Assert.True(Ui.SelectFile(form, General(production, "Apps", "Word.ini")));
                     form.Close();
                 }));
 
@@ -191,13 +191,13 @@ namespace ManagementConsole.Tests
                 Ui.Ready(form =>
                 {
                     Assert.Equal("Office", Ui.Get<TreeView>(form, "treeViewIni").SelectedNode.Text);
-                    Assert.True(Ui.SelectFile(form, "Notepad.ini"));
+                    Assert.True(Ui.SelectFile(form, General(share, "Apps", "Notepad.ini")));
                     Ui.ClickTreeMenu(form, "Delete...");
                 }),
                 Ui.When<DeleteConfirmationForm>(f => Ui.Find<Button>(f, "btnDelete").PerformClick()),
                 Ui.Ready(form =>
                 {
-                    Assert.False(Ui.SelectFile(form, "Notepad.ini"));
+                    Assert.False(Ui.SelectFile(form, General(share, "Apps", "Notepad.ini")));
                     form.Close();
                 }));
 
@@ -216,7 +216,7 @@ namespace ManagementConsole.Tests
 
             Ui.Run(Ui.Ready(form =>
                 {
-                    Assert.True(Ui.SelectFile(form, "Notepad.ini"));
+                    Assert.True(Ui.SelectFile(form, General(test, "Apps", "Notepad.ini")));
                     Ui.ClickTreeMenu(form, "Export...");
                 }),
                 Ui.When<Form>(f => f.GetType().Name == "ExportItem", f =>
@@ -224,7 +224,15 @@ namespace ManagementConsole.Tests
                     Ui.Find<ComboBox>(f, "combo").Text = "'Production' environment";
                     Ui.Find<Button>(f, "btnOK").PerformClick();
                 }),
-                Ui.When<Form>(f => f.GetType().Name == "FlexConfigFileBrowseDialog", f => Ui.Find<Button>(f, "btnOK").PerformClick()),
+                Ui.When<Form>(f => f.GetType().Name == "FlexConfigFileBrowseDialog", f =>
+                {
+                    // The destination folder: Apps, as in the source environment.
+                    var tree = Ui.Find<TreeView>(f, "treeView");
+                    tree.Nodes[0].Expand();
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Find("Apps", false).Single();
+                    Ui.Find<Button>(f, "btnOK").PerformClick();
+                }),
+                Ui.When<Form>(f => f.Text == "Export Results", f => f.DialogResult = DialogResult.OK),
                 Ui.Ready(form =>
                 {
                     var tree = Ui.Get<TreeView>(form, "treeViewIni");
@@ -237,6 +245,7 @@ namespace ManagementConsole.Tests
                     Ui.Find<Button>(f, "btnOK").PerformClick();
                 }),
                 Ui.FileDialog(General(production, "Apps", "Word.ini")),
+                Ui.When<Form>(f => f.Text == "Import Results", f => f.DialogResult = DialogResult.OK),
                 Ui.Ready(form =>
                 {
                     // The imported file is selected.
@@ -259,7 +268,7 @@ namespace ManagementConsole.Tests
                     File.WriteAllText(General(share, "Apps", "Wordpad.ini"), "[IncludeRegistryTrees]\r\nHKCU\\Software\\Wordpad\r\n");
                     // F5 in the tree refreshes it.
                     Ui.Call(form, "iniTreeView_KeyUp", Ui.Get<TreeView>(form, "treeViewIni"), new KeyEventArgs(Keys.F5));
-                    Assert.True(Ui.SelectFile(form, "Wordpad.ini"));
+                    Assert.True(Ui.SelectFile(form, General(share, "Apps", "Wordpad.ini")));
 
                     // The find box above the tree: Return finds the next node whose text matches.
                     var tree = Ui.Get<TreeView>(form, "treeViewIni");
@@ -322,8 +331,6 @@ namespace ManagementConsole.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
-                    if (acting)
-                        return;
                     if (next >= steps.Length)
                     {
                         timer.Dispose();
@@ -334,6 +341,8 @@ namespace ManagementConsole.Tests
                         timer.Dispose();
                         throw new TimeoutException("Step " + next + " was not reached; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
                     }
+                    if (acting)
+                        return;
                     Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !f.InvokeRequired && steps[next].Match(f));
                     if (form == null)
                         return;
@@ -344,7 +353,8 @@ namespace ManagementConsole.Tests
                     form.BeginInvoke((Action)(() =>
                     {
                         acting = false;
-                        step.Act(form);
+                        try { step.Act(form); }
+                        catch (Exception ex) { Application.OnThreadException(ex); }
                     }));
                 };
                 timer.Start();
@@ -375,9 +385,11 @@ namespace ManagementConsole.Tests
             {
                 return new Step
                 {
-                    Match = f => f.GetType().DeclaringType == typeof(FileDialog),
+                    Match = f => f.GetType().DeclaringType == typeof(CommonDialog) && All(f).Any(c => c.GetType().Name == "MWFFileView"),
                     Act = f =>
                     {
+                        Control view = All(f).Single(c => c.GetType().Name == "MWFFileView");
+                        view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(path) });
                         All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                         All(f).OfType<Button>().First(b => b.Text.Contains("Open")).PerformClick();
                     }
@@ -395,31 +407,11 @@ namespace ManagementConsole.Tests
             }
 
             /// <summary>
-            /// Selects a config file in the tree by its file name, as the console selects one after a
-            /// change.
+            /// Selects a config file in the tree, as the console does after a change.
             /// </summary>
             public static bool SelectFile(MainForm form, string fileName)
             {
-                var files = new List<TreeNode>();
-                Func<TreeNodeCollection, TreeNode> find = null;
-                find = nodes =>
-                {
-                    foreach (TreeNode node in nodes)
-                    {
-                        node.Expand();
-                        if (node.Tag is string file && Path.GetFileName(file) == fileName)
-                            return node;
-                        TreeNode found = find(node.Nodes);
-                        if (found != null)
-                            return found;
-                    }
-                    return null;
-                };
-                var tree = Get<TreeView>(form, "treeViewIni");
-                TreeNode match = find(tree.Nodes);
-                if (match != null)
-                    tree.SelectedNode = match;
-                return match != null;
+                return (bool)Call(form, "SelectIniTreeFile", fileName);
             }
 
             public static T Get<T>(MainForm form, string field)
@@ -442,9 +434,9 @@ namespace ManagementConsole.Tests
                 }
             }
 
-            public static void Call(object target, string method, params object[] args)
+            public static object Call(object target, string method, params object[] args)
             {
-                target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
+                return target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
                     .Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
             }
 
