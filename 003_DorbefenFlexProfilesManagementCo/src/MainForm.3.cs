@@ -997,11 +997,11 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 return Enumerable.Empty<string>();
             }
             var list = new List<string>();
-            EnumerateIniFilesSafe(new DirectoryInfo(path), list, reportFoundFile);
+            EnumerateIniFilesSafe(path, list, reportFoundFile);
             return list;
         }
 
-        private static void EnumerateIniFilesSafe(DirectoryInfo directoryInfo, ICollection<string> iniFiles, Action reportFoundFile)
+        private static void EnumerateIniFilesSafe(string directory, ICollection<string> iniFiles, Action reportFoundFile)
         {
             //get files in the current directory
             try
@@ -1010,20 +1010,20 @@ namespace Dorbefen.FlexProfiles.ManagementConsole
                 // start with ".ini". If this call throws, the whole directory and its
                 // subdirectories are skipped. An exception deeper down is caught inside that
                 // subdirectory's own call and skips only that subdirectory.
-                var files = directoryInfo.GetFiles("*.ini"); // that might generate an exception if we don't have access right
+                var files = new DirectoryInfo(directory).GetFiles("*.ini"); // that might generate an exception if we don't have access right
                 foreach (var fileInfo in files)
                 {
-                    iniFiles.Add(fileInfo.FullName);
+                    iniFiles.Add(Path.Combine(directory, fileInfo.Name));
 
                     // report the progress by calling the callback
                     reportFoundFile();
                 }
 
                 //enumerate subdirectories
-                var subdirectories = directoryInfo.GetDirectories();
+                var subdirectories = new DirectoryInfo(directory).GetDirectories();
                 foreach (var subdirectory in subdirectories)
                 {
-                    EnumerateIniFilesSafe(subdirectory, iniFiles, reportFoundFile);
+                    EnumerateIniFilesSafe(Path.Combine(directory, subdirectory.Name), iniFiles, reportFoundFile);
                 }
             }
             catch (Exception)

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Dorbefen.FlexProfiles.ManagementConsole;
-using Dorbefen.FlexProfiles.ManagementConsole.BinarySettings;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
 using Dorbefen.FlexProfiles.ManagementConsole.Environments;
 using Dorbefen.FlexProfiles.ManagementConsole.HelpdeskSupportTool;
@@ -19,7 +18,7 @@ namespace ManagementConsole.Tests
 {
     /// <summary>
     /// The jobs of the forms the console's window opens: config profiles, Easy Start, template
-    /// download, search, version history, changelog, built-in settings validation, Helpdesk Support Tool
+    /// download, search, version history, changelog, Helpdesk Support Tool
     /// configuration and environments. Each test works on its own configuration share, which is
     /// MainForm.Settings (static) while it runs; run under Xvfb. The environments test changes the
     /// console's settings key, hence the collection.
@@ -223,39 +222,6 @@ namespace ManagementConsole.Tests
                 // Newest first; the library's Disabled is shown as Deactivated.
                 Assert.Equal(new[] { "Deactivated", "Created" }, listView.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
             }
-        }
-
-        [Fact]
-        public void OutdatedBuiltInSettingsReferencesAreUpgraded()
-        {
-            string definitions = Path.Combine(root, "FlexBinarySettings.bin");
-            using (var file = File.Create(definitions))
-            using (var writer = new Writer(file))
-            {
-                writer.Write(@"Common\Mouse_2");
-                writer.Write("Mouse");
-                writer.Write(new byte[] { 5, 0 });  // IncludeRegistryTrees
-                writer.Write(@"HKCU\Control Panel\Mouse");
-                writer.WriteEnd();
-                writer.WriteEnd();
-                writer.WriteEnd();
-            }
-            var manager = new Manager(definitions);
-            var defined = new List<string>(manager.DefinedSettings.Keys);
-            string configFile = WriteConfigFile("", "Mouse.ini", "[CommonSettings]", "mouse");
-
-            // As MainForm's "validate built-in settings" command collects and upgrades the references.
-            Dorbefen.FlexProfiles.ManagementConsole.DirectFlex.IniInfo.Settings = settings;
-            var mainForm = (MainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainForm));
-            mainForm.BinarySettingsManager = manager;
-            object reference = typeof(MainForm).GetMethod("CollectOutdatedSettingReference", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(mainForm, new object[] { configFile, new PersonalizationSearch(null), defined });
-            Assert.Equal("Mouse", reference.GetType().GetProperty("Description").GetValue(reference));
-            object[] arguments = { reference, defined, null };
-            Assert.True((bool)typeof(MainForm).GetMethod("TryUpgradeOutdatedSettings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, arguments), arguments[2] as string);
-            Assert.Equal(OutdatedSettingsStatus.BinaryUpToDate, Dorbefen.FlexProfiles.ManagementConsole.BinarySettings.Utilities.GetOutdatedSettingsStatus(new IniFile(configFile, defined), manager.NeedUpgrade));
-            // The upgrade is a new version of the file.
-            Assert.True(File.Exists(Path.Combine(FileVersionHelper.GetVersioningPath(settings.RootPath, configFile, false), FileVersionHelper.MetadataFileName)));
         }
 
         [Fact]

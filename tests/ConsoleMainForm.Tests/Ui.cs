@@ -109,6 +109,15 @@ namespace ManagementConsole.Tests
                 try
                 {
                     var form = new MainForm();
+                    // Mono's WindowsFormsSynchronizationContext posts (a BackgroundWorker's completion,
+                    // say) through one static control made on the process's first UI thread: each run
+                    // has a UI thread of its own, so the control is made anew on this one.
+                    form.Shown += (s, e) =>
+                    {
+                        var invokeControl = new Control();
+                        invokeControl.CreateControl();
+                        typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invokeControl);
+                    };
                     Play(steps);
                     Application.Run(form);
                 }

@@ -24,6 +24,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning
         public static string GetVersioningPath(string rootPath, string configFile, bool isCreate = true)
         {
             string configFileVersioningPath = null;
+            // The tree holds full paths; a root relative to the working folder (e.g. "%DEMConfig%" under Mono) is made full for them.
+            if (Path.IsPathRooted(configFile))
+                rootPath = Path.GetFullPath(rootPath);
 
             if (configFile.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase))
             {

@@ -297,7 +297,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
                 {
                     try
                     {
-                        var iniFile = new IniFile(file.FullName, null);
+                        var iniFile = new IniFile(Path.Combine(directory, file.Name), null);
                         // Only configurations with DirectFlex enabled take part in the check.
                         if (!iniFile.DirectFlexEnabled) continue;
 
@@ -337,7 +337,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.DirectFlex
 
                 // Recursive call for own directory
                 foreach (var subDir in info.GetDirectories())
-                    CollectDirectFlexInfo(subDir.FullName);
+                    CollectDirectFlexInfo(Path.Combine(directory, subDir.Name));
             }
             catch (Exception)
             { }

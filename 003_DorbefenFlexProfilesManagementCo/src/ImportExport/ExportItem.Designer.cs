@@ -274,9 +274,9 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.ImportExport
             else
             {
                 // Given that this is an export the filePath must start with GeneralPath but just to be safe we'll double check it when calculating relative path
-                if (filePath.StartsWith(settings.GeneralPath, StringComparison.InvariantCultureIgnoreCase))
+                if (filePath.StartsWith(Path.GetFullPath(settings.GeneralPath), StringComparison.InvariantCultureIgnoreCase))
                 {
-                    relativeFlexConfigFolder = filePath.Substring(settings.GeneralPath.Length);
+                    relativeFlexConfigFolder = filePath.Substring(Path.GetFullPath(settings.GeneralPath).Length);
                 }
                 else
                 {

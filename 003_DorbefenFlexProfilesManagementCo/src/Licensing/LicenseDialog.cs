@@ -32,7 +32,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Licensing {
 
         public static void Show(string generalFolder, bool isLockedDown, bool showAlways) {
             // The license is always read from this fixed path under the shared folder.
-            string licenseFilePath = Path.Combine(generalFolder, @"FlexRepository\AgentConfiguration\License.xml");
+            string licenseFilePath = Path.Combine(generalFolder, "FlexRepository", "AgentConfiguration", "License.xml");
 
             var licenseFile = new LicenseFile(licenseFilePath);
 

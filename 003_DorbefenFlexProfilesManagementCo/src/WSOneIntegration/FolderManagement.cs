@@ -54,12 +54,12 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.WSOneIntegration
         {
             try
             {
-                // Rejects relative paths, paths shorter than 15 characters, and paths without a
-                // drive colon as the second character. UNC paths and short paths near a drive root
-                // are never deleted. False means nothing was touched.
+                // Rejects relative paths, paths less than 12 characters below their root, and on
+                // Windows paths without a drive colon as the second character. UNC paths and short
+                // paths near a root are never deleted. False means nothing was touched.
                 if (!Path.IsPathRooted(folderPath) ||
-                    folderPath.Length < 15 ||
-                    folderPath[1] != ':' /* Prevent 'C:' root folder */)
+                    folderPath.Length - Path.GetPathRoot(folderPath).Length < 12 ||
+                    Path.DirectorySeparatorChar == '\\' && folderPath[1] != ':' /* Prevent 'C:' root folder */)
                 {
                     return false;
                 }

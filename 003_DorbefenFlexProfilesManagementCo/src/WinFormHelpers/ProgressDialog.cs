@@ -149,7 +149,6 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers
             // ProgressDialog
             //
             this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new Size(350, 80);
             this.Controls.Add(this.labelStatus);
             this.Controls.Add(this.progressBar);
