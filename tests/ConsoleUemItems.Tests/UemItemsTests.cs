@@ -70,7 +70,6 @@ namespace ManagementConsole.Tests
                 Ui.Ready(form =>
                 {
                     Assert.Equal(new[] { "Copy of Home" }, Selected(form));
-                    AnswerDpiWarnings();
                     Command(form, "commandRemove");
                 }),
                 Ui.When<Form>(f => f.Text == "Delete User Environment setting?", f => f.DialogResult = DialogResult.OK),
@@ -288,22 +287,6 @@ namespace ManagementConsole.Tests
                 return;
             var view = Ui.Get<TreeView>(form, tree);
             view.SelectedNode = view.Nodes.Cast<TreeNode>().Single(n => n.Text == node);
-        }
-
-
-        /// <summary>
-        /// The progress window warns in a message box, under Mono only, that its font scale is
-        /// not 6x13 (Mono's fonts measure otherwise): answered whenever it shows.
-        /// </summary>
-        private static void AnswerDpiWarnings()
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm" && f.Text == "ProgressDialog").ToList())
-                    box.DialogResult = DialogResult.OK;
-            };
-            timer.Start();
         }
 
         private static void Command(MainForm form, string command)
