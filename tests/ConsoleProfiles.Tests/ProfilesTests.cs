@@ -36,11 +36,16 @@ namespace ManagementConsole.Tests
             Directory.CreateDirectory(folder);
         }
 
+        /// <summary>
+        /// The console's unsaved changes (static: a run that exits with some leaves them to the next run).
+        /// </summary>
+        private static object Tracker => typeof(MainForm).GetField("updateTracker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        private static bool HasUnsavedChanges() => (bool)Tracker.GetType().GetProperty("HasUpdates").GetValue(Tracker);
+
         public override void Dispose()
         {
-            // The console's unsaved changes are static: a run that exits with some leaves them to the next run.
-            object tracker = typeof(MainForm).GetField("updateTracker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            tracker.GetType().GetMethod("Reset").Invoke(tracker, null);
+            Tracker.GetType().GetMethod("Reset").Invoke(Tracker, null);
             base.Dispose();
             Directory.Delete(folder, true);
         }
@@ -139,9 +144,9 @@ namespace ManagementConsole.Tests
                     Assert.True(Ui.SelectFile(form, notepad()));
                     Ui.Get<KryptonTextBox>(form, "textTitle").Text = "Editor";
                     Ui.Get<KryptonCommand>(form, "commandSave").PerformExecute();
-                    AppMenu(form, "Save");
                 }),
-                ReadyWhen(form => Application.OpenForms.Count == 1, form => form.Close()));
+                ReadyWhen(form => HasUnsavedChanges(), form => AppMenu(form, "Save")),
+                ReadyWhen(form => Application.OpenForms.Count == 1 && !HasUnsavedChanges(), form => form.Close()));
 
             // Outside integration mode the profile is extracted into a new folder.
             Registry.SetValue(@"HKEY_CURRENT_USER\" + KeyName, "Workspace ONE UEM Integration", 0, RegistryValueKind.DWord);
