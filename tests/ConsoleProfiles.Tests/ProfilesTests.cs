@@ -296,7 +296,8 @@ namespace ManagementConsole.Tests
                             Ui.Find<TreeView>(f, "treeTemplates").Nodes.Find("Office", false).Single().Nodes[0].Checked = true;
                             Ui.Find<Button>(f, "btnSave").PerformClick();
                         }),
-                        ReadyWhen(form => Application.OpenForms.Count == 1, form =>
+                        // Once the tree is built anew and a file is selected.
+                        ReadyWhen(form => Application.OpenForms.Count == 1 && Ui.Get<TreeView>(form, "treeViewIni").SelectedNode?.Tag != null, form =>
                         {
                             Assert.Equal(General(share, "Office", "Microsoft Word.ini"), Ui.Get<TreeView>(form, "treeViewIni").SelectedNode.Tag);
                             form.Close();
