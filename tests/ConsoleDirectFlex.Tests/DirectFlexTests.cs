@@ -12,7 +12,6 @@ using Dorbefen.FlexProfiles.ManagementConsole.AppV;
 using Dorbefen.FlexProfiles.ManagementConsole.Conditions;
 using Dorbefen.FlexProfiles.ManagementConsole.DirectFlex;
 using Dorbefen.FlexProfiles.ManagementConsole.PredefinedSettings;
-using Microsoft.Win32;
 using Xunit;
 
 namespace ManagementConsole.Tests
@@ -27,14 +26,10 @@ namespace ManagementConsole.Tests
         private readonly string path = Environment.GetEnvironmentVariable("PATH");
 
         /// <summary>
-        /// Integration mode (left on in the key by a stopped run) would put the console on a local
-        /// folder in place of the share; the base puts the value back afterwards. The archive
-        /// editor opens the folder with Explorer: its stand-in (stubs/Explorer) goes on the PATH.
+        /// The archive editor opens the folder with Explorer: its stand-in (stubs/Explorer) goes on the PATH.
         /// </summary>
         public DirectFlexTests()
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
-                key.DeleteValue("Workspace ONE UEM Integration", false);
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "Explorer")))
                 dir = dir.Parent;

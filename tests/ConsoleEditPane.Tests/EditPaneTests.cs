@@ -13,7 +13,6 @@ using Dorbefen.FlexProfiles.ManagementConsole.BinarySettings;
 using Dorbefen.FlexProfiles.ManagementConsole.ConfigFileVersioning;
 using Dorbefen.FlexProfiles.ManagementConsole.IniCreationWizard;
 using Dorbefen.FlexProfiles.ManagementConsole.WinFormHelpers;
-using Microsoft.Win32;
 using Xunit;
 
 namespace ManagementConsole.Tests
@@ -28,13 +27,6 @@ namespace ManagementConsole.Tests
     {
         private const string Word = @"Templates\Microsoft Office 2016/2019/365\Microsoft Word";
         private const string Excel = @"Templates\Microsoft Office 2016/2019/365\Microsoft Excel";
-
-        public EditPaneTests()
-        {
-            // Left over by the integration-mode tests: the console would work on a local folder.
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
-                key.DeleteValue("Workspace ONE UEM Integration", false);
-        }
 
         [Fact]
         public void EditsBothEditorsWithSectionAndFolderTokenInsertionAndCompletion()

@@ -34,6 +34,10 @@ namespace ManagementConsole.Tests
                 foreach (string name in key.GetValueNames())
                     values[name] = key.GetValue(name);
                 hadEnvironments = key.GetSubKeyNames().Contains("Environments");
+                // Values that change how the console starts (integration mode's local folder, a
+                // default environment) are dropped for the test and put back afterwards.
+                foreach (string name in new[] { "Workspace ONE UEM Integration", "Workspace ONE UEM Integration Pending", "Default Environment" })
+                    key.DeleteValue(name, false);
             }
         }
 

@@ -22,17 +22,8 @@ namespace ManagementConsole.Tests
     {
         private readonly string folder = Path.Combine(Environment.CurrentDirectory, "profiles-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>
-        /// Other test processes share the console's key: values left there that change how the
-        /// console starts are dropped here (the base puts them back afterwards).
-        /// </summary>
         public ProfilesTests()
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
-            {
-                foreach (string name in new[] { "Workspace ONE UEM Integration", "Workspace ONE UEM Integration Pending", "Default Environment" })
-                    key.DeleteValue(name, false);
-            }
             Directory.CreateDirectory(folder);
         }
 

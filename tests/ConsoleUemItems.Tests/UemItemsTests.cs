@@ -23,19 +23,6 @@ namespace ManagementConsole.Tests
     [Collection("Management Console settings key")]
     public class UemItemsTests : ConsoleTestBase
     {
-        /// <summary>
-        /// Other test processes share the console's key: values they leave there that change how
-        /// the console starts are dropped here (the base puts them back afterwards).
-        /// </summary>
-        public UemItemsTests()
-        {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyName, true))
-            {
-                foreach (string name in new[] { "Workspace ONE UEM Integration", "Workspace ONE UEM Integration Pending", "Default Environment" })
-                    key.DeleteValue(name, false);
-            }
-        }
-
         [Fact]
         public void CreatesEditsDuplicatesAndRemovesAnItemFromTheRibbon()
         {

@@ -154,7 +154,7 @@ namespace Dorbefen.FlexProfiles.ManagementConsole.Conditions.Editors
             // kryptonLabel1
             // 
             this.kryptonLabel1.Location = new Point(6, 22);
-                        this.kryptonLabel1.Name = "kryptonLabel1";
+            this.kryptonLabel1.Name = "kryptonLabel1";
             this.kryptonLabel1.TabIndex = 0;
             // 
             // comboValue
